@@ -9,7 +9,7 @@ namespace BrineFen.UniversalRobots.Internal
     static class BinaryWriterExtension
     {
         /// <summary>
-        /// These writers emit big-endian bytes, the same order ValueReader expects.
+        /// These writers emit big-endian bytes, the same order PackageReader expects.
         /// </summary>
         internal static void Write(this BinaryWriter bw, double value)
         {

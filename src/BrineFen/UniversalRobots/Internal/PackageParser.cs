@@ -9,13 +9,13 @@ namespace BrineFen.UniversalRobots.Internal
         {
             var t = Activator.CreateInstance<T>();
             t.ReceiveDate = receiveDate;
-            var vr = new ValueReader(reader, dataLength);
-            ValueParsing(vr, t);
+            var vr = new PackageReader(reader, dataLength);
+            Parse(vr, t);
             // Skips any bytes the subclass left unread, so the stream stays aligned at the start
             // of the next package.
             vr.Remaining();
             return t;
         }
-        protected internal abstract void ValueParsing(ValueReader valueReader, T package);
+        protected internal abstract void Parse(PackageReader reader, T package);
     }
 }

@@ -9,13 +9,13 @@ namespace BrineFen.UniversalRobots.Internal
     /// Reads big-endian values from one package and never consumes more than the declared message
     /// length.
     /// </summary>
-    class ValueReader
+    class PackageReader
     {
         BinaryReader BinaryReader;
         int MessageLength;
         int ValueReadCount;
 
-        internal ValueReader(BinaryReader br, int messageLength)
+        internal PackageReader(BinaryReader br, int messageLength)
         {
             BinaryReader = br;
             ValueReadCount = 0;

@@ -1,4 +1,5 @@
 using BrineFen.UniversalRobots.Common;
+using BrineFen.UniversalRobots.Internal;
 using BrineFen.UniversalRobots.PrimaryInterface;
 
 namespace BrineFen.UniversalRobots.Driver.Primary

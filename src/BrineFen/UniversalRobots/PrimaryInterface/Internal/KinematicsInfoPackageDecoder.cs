@@ -1,3 +1,4 @@
+using BrineFen.UniversalRobots.Internal;
 using BrineFen.UniversalRobots.PrimaryInterface;
 
 namespace BrineFen.UniversalRobots.PrimaryInterface.Internal
@@ -6,9 +7,9 @@ namespace BrineFen.UniversalRobots.PrimaryInterface.Internal
   /// Decodes the kinematics calibration package: six checksums, then four blocks of six
   /// Denavit-Hartenberg parameters, then the calibration status.
   /// </summary>
-  class KinematicsInfoPackageDecoder : PackageDecoder<KinematicsInfoPackageEventArgs>
+  class KinematicsInfoPackageDecoder : PackageParser<KinematicsInfoPackageEventArgs>
   {
-    protected internal override void Decode(PackageReader reader, KinematicsInfoPackageEventArgs args)
+    protected internal override void Parse(PackageReader reader, KinematicsInfoPackageEventArgs args)
     {
       // Fields are grouped by parameter, not by joint, so each block must be read in
       // Base-to-Wrist3 order; swapping two lines silently assigns one joint's value to another.

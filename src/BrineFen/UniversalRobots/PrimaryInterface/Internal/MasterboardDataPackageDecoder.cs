@@ -1,3 +1,4 @@
+using BrineFen.UniversalRobots.Internal;
 using BrineFen.UniversalRobots.PrimaryInterface;
 using BrineFen.UniversalRobots.Common;
 
@@ -7,9 +8,9 @@ namespace BrineFen.UniversalRobots.PrimaryInterface.Internal
   /// Decodes the masterboard package; every read must stay in wire order because later fields have
   /// no offsets of their own.
   /// </summary>
-  class MasterboardDataPackageDecoder : PackageDecoder<MasterboardDataPackageEventArgs>
+  class MasterboardDataPackageDecoder : PackageParser<MasterboardDataPackageEventArgs>
   {
-    protected internal override void Decode(PackageReader reader, MasterboardDataPackageEventArgs args)
+    protected internal override void Parse(PackageReader reader, MasterboardDataPackageEventArgs args)
     {
       var digitalInputBits  = reader.ReadUInt32();
       var digitalOutputBits = reader.ReadUInt32();
@@ -19,13 +20,13 @@ namespace BrineFen.UniversalRobots.PrimaryInterface.Internal
 
       // The range codes are single signed bytes cast straight to the enum, so an unlisted code
       // still yields an enum value.
-      args.AnalogInputRange0 = (AnalogRanges)reader.ReadSByte();
-      args.AnalogInputRange1 = (AnalogRanges)reader.ReadSByte();
+      args.AnalogInputRange0 = (AnalogRanges)reader.ReadInt8();
+      args.AnalogInputRange1 = (AnalogRanges)reader.ReadInt8();
       args.AnalogInput0 = reader.ReadDouble();
       args.AnalogInput1 = reader.ReadDouble();
 
-      args.AnalogOutputDomain0 = (AnalogRanges)reader.ReadSByte();
-      args.AnalogOutputDomain1 = (AnalogRanges)reader.ReadSByte();
+      args.AnalogOutputDomain0 = (AnalogRanges)reader.ReadInt8();
+      args.AnalogOutputDomain1 = (AnalogRanges)reader.ReadInt8();
       args.AnalogOutput0 = reader.ReadDouble();
       args.AnalogOutput1 = reader.ReadDouble();
 
@@ -34,9 +35,9 @@ namespace BrineFen.UniversalRobots.PrimaryInterface.Internal
       args.RobotCurrent = reader.ReadFloat();
       args.MasterIOCurrent = reader.ReadFloat();
 
-      args.Safetymode = (SafetyStatus)reader.ReadByte();
-      args.InReducedMode = reader.ReadByte();
-      args.Euromap67Installed = reader.ReadSByte();
+      args.Safetymode = (SafetyStatus)reader.ReadUInt8();
+      args.InReducedMode = reader.ReadUInt8();
+      args.Euromap67Installed = reader.ReadInt8();
       
       // The four Euromap fields are present only when the flag is nonzero; reading them
       // unconditionally would shift every later field.
@@ -51,10 +52,10 @@ namespace BrineFen.UniversalRobots.PrimaryInterface.Internal
       // This int is read and discarded to keep the reader aligned with the next fields.
       reader.ReadInt32();
 
-      args.OperationalModeSelectorInput = reader.ReadByte();
-      args.ThreePositionEnablingDeviceInput = reader.ReadByte();
+      args.OperationalModeSelectorInput = reader.ReadUInt8();
+      args.ThreePositionEnablingDeviceInput = reader.ReadUInt8();
       // The trailing byte is consumed and dropped.
-      reader.ReadByte();
+      reader.ReadUInt8();
     }
   }
 }

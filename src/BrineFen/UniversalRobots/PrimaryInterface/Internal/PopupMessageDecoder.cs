@@ -1,3 +1,4 @@
+using BrineFen.UniversalRobots.Internal;
 using BrineFen.UniversalRobots.PrimaryInterface;
 
 namespace BrineFen.UniversalRobots.PrimaryInterface.Internal
@@ -5,9 +6,9 @@ namespace BrineFen.UniversalRobots.PrimaryInterface.Internal
   /// <summary>
   /// Popup layout depends on RequestedType, so it has to be decoded before anything else.
   /// </summary>
-  class PopupMessageDecoder : PackageDecoder<PopupMessageEventArgs>
+  class PopupMessageDecoder : PackageParser<PopupMessageEventArgs>
   {
-    protected internal override void Decode(PackageReader reader, PopupMessageEventArgs args)
+    protected internal override void Parse(PackageReader reader, PopupMessageEventArgs args)
     {
       args.RequestId = reader.ReadInt32();
       args.RequestedType = (RequestedTypes)(int)reader.ReadInt32();
@@ -16,14 +17,14 @@ namespace BrineFen.UniversalRobots.PrimaryInterface.Internal
       // title at 255.
       if (args.RequestedType == RequestedTypes.None)
       {
-        args.Warning  = reader.ReadBoolean();
-        args.Error    = reader.ReadBoolean();
-        args.Blocking = reader.ReadBoolean();
+        args.Warning  = reader.ReadBool();
+        args.Error    = reader.ReadBool();
+        args.Blocking = reader.ReadBool();
         
-        var titleLength = reader.ReadByte();
+        var titleLength = reader.ReadUInt8();
         args.PopupMessageTitle = reader.ReadString((int)titleLength);
 
-        var messageLength = reader.ReadMessageLength();
+        var messageLength = reader.RemainingLength;
         args.PopupTextMessage = reader.ReadString(messageLength);
       }
       else
@@ -31,7 +32,7 @@ namespace BrineFen.UniversalRobots.PrimaryInterface.Internal
         // Input requests always block, and their single text goes into the title.
         args.Blocking = true;
 
-        var messageLength = reader.ReadMessageLength();
+        var messageLength = reader.RemainingLength;
         args.PopupMessageTitle = reader.ReadString(messageLength);
       }
     }

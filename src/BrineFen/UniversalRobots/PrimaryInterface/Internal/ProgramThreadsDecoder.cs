@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using BrineFen.UniversalRobots.Internal;
 using BrineFen.UniversalRobots.PrimaryInterface;
 
 namespace BrineFen.UniversalRobots.PrimaryInterface.Internal
@@ -7,13 +8,13 @@ namespace BrineFen.UniversalRobots.PrimaryInterface.Internal
   /// Reads thread records until the package is exhausted, so zero threads yields an empty array
   /// rather than null.
   /// </summary>
-  class ProgramThreadsDecoder : PackageDecoder<ProgramThreadsEventArgs>
+  class ProgramThreadsDecoder : PackageParser<ProgramThreadsEventArgs>
   {
-    protected internal override void Decode(PackageReader reader, ProgramThreadsEventArgs args)
+    protected internal override void Parse(PackageReader reader, ProgramThreadsEventArgs args)
     {
       var localList = new List<ProgramThread>();
 
-      while (reader.CanRead())
+      while (reader.HasRemaining)
       {
         var thread = new ProgramThread();
 

@@ -1,3 +1,4 @@
+using BrineFen.UniversalRobots.Internal;
 using BrineFen.UniversalRobots.PrimaryInterface;
 
 namespace BrineFen.UniversalRobots.PrimaryInterface.Internal
@@ -5,13 +6,13 @@ namespace BrineFen.UniversalRobots.PrimaryInterface.Internal
   /// <summary>
   /// Same header as a popup input request, but the text goes to RequestTextMessage.
   /// </summary>
-  class RequestValueMessageDecoder : PackageDecoder<RequestValueMessageEventArgs>
+  class RequestValueMessageDecoder : PackageParser<RequestValueMessageEventArgs>
   {
-    protected internal override void Decode(PackageReader reader, RequestValueMessageEventArgs args)
+    protected internal override void Parse(PackageReader reader, RequestValueMessageEventArgs args)
     {
       args.RequestId = reader.ReadInt32();
       args.RequestedType = (RequestedTypes)(int)reader.ReadInt32();
-      var messageLength = reader.ReadMessageLength();
+      var messageLength = reader.RemainingLength;
       args.RequestTextMessage = reader.ReadString(messageLength);
     }
   }

@@ -1,4 +1,5 @@
 using BrineFen.UniversalRobots.Common;
+using BrineFen.UniversalRobots.Internal;
 using BrineFen.UniversalRobots.PrimaryInterface;
 
 namespace BrineFen.UniversalRobots.PrimaryInterface.Parsers
@@ -13,21 +14,21 @@ namespace BrineFen.UniversalRobots.PrimaryInterface.Parsers
             // Fields are read strictly in wire order, so reordering, adding or removing a read
             // shifts every later field.
             args.Timestamp = reader.ReadUInt64();
-            args.PhysicalRobotConnected = reader.ReadBoolean();
-            args.RealRobotEnabled = reader.ReadBoolean();
-            args.RobotPowerOn = reader.ReadBoolean();
-            args.EmergencyStopped = reader.ReadBoolean();
-            args.ProtectiveStopped = reader.ReadBoolean();
-            args.ProgramRunning = reader.ReadBoolean();
-            args.ProgramPaused = reader.ReadBoolean();
-            args.RobotMode = (RobotModes)reader.ReadByte();
-            args.ControlMode = (ControlModes)reader.ReadByte();
+            args.PhysicalRobotConnected = reader.ReadBool();
+            args.RealRobotEnabled = reader.ReadBool();
+            args.RobotPowerOn = reader.ReadBool();
+            args.EmergencyStopped = reader.ReadBool();
+            args.ProtectiveStopped = reader.ReadBool();
+            args.ProgramRunning = reader.ReadBool();
+            args.ProgramPaused = reader.ReadBool();
+            args.RobotMode = (RobotModes)reader.ReadUInt8();
+            args.ControlMode = (ControlModes)reader.ReadUInt8();
             args.TargetSpeedFraction = reader.ReadDouble();
             args.SpeedScaling = reader.ReadDouble();
             args.TargetSpeedFractionLimit = reader.ReadDouble();
             // The trailing byte is read and discarded so the reader ends at the package boundary;
             // its meaning is not used here.
-            reader.ReadByte();
+            reader.ReadUInt8();
         }
     }
 
@@ -39,7 +40,7 @@ namespace BrineFen.UniversalRobots.PrimaryInterface.Parsers
             args.ScriptColumnNumber = reader.ReadInt32();
             // The message text takes the rest of the package, so it must follow the two position
             // fields; an empty remainder gives a message with no characters.
-            args.RuntimeExceptionTextMessage = reader.ReadString(reader.GetRemainingLength());
+            args.RuntimeExceptionTextMessage = reader.ReadString(reader.RemainingLength);
         }
     }
 
@@ -48,7 +49,7 @@ namespace BrineFen.UniversalRobots.PrimaryInterface.Parsers
         protected internal override void Parse(PackageReader reader, SafetyDataPackageEventArgs args)
         {
             // Safety data is kept as raw bytes, not decoded into fields.
-            args.Data = reader.ReadToEnd();
+            args.Data = reader.Remaining();
         }
     }
 
@@ -56,8 +57,8 @@ namespace BrineFen.UniversalRobots.PrimaryInterface.Parsers
     {
         protected internal override void Parse(PackageReader reader, SingularityInfoPackageEventArgs args)
         {
-            args.SingularitySeverity = reader.ReadByte();
-            args.SingularityType = reader.ReadByte();
+            args.SingularitySeverity = reader.ReadUInt8();
+            args.SingularityType = reader.ReadUInt8();
         }
     }
 
@@ -66,7 +67,7 @@ namespace BrineFen.UniversalRobots.PrimaryInterface.Parsers
         protected internal override void Parse(PackageReader reader, TextMessageEventArgs args)
         {
             // The whole package body is the message text, with no length prefix.
-            args.TextMessage = reader.ReadString(reader.GetRemainingLength());
+            args.TextMessage = reader.ReadString(reader.RemainingLength);
         }
     }
 
@@ -74,14 +75,14 @@ namespace BrineFen.UniversalRobots.PrimaryInterface.Parsers
     {
         protected internal override void Parse(PackageReader reader, ToolCommunicationInfoPackageEventArgs args)
         {
-            args.ToolCommunicationIsEnabled = reader.ReadBoolean();
+            args.ToolCommunicationIsEnabled = reader.ReadBool();
             args.BaudRate = reader.ReadInt32();
             args.Parity = reader.ReadInt32();
             args.StopBits = reader.ReadInt32();
             // Idle character counts are single-precision floats, while the other settings are
             // 32-bit integers.
-            args.RxIdleChars = reader.ReadSingle();
-            args.TxIdleChars = reader.ReadSingle();
+            args.RxIdleChars = reader.ReadFloat();
+            args.TxIdleChars = reader.ReadFloat();
         }
     }
 
@@ -91,17 +92,17 @@ namespace BrineFen.UniversalRobots.PrimaryInterface.Parsers
         {
             // Range codes are read as signed bytes before the cast, so a negative code on the wire
             // keeps its sign.
-            args.AnalogInputRange2 = (AnalogRanges)reader.ReadSByte();
-            args.AnalogInputRange3 = (AnalogRanges)reader.ReadSByte();
+            args.AnalogInputRange2 = (AnalogRanges)reader.ReadInt8();
+            args.AnalogInputRange3 = (AnalogRanges)reader.ReadInt8();
             args.AnalogInput2 = reader.ReadDouble();
             args.AnalogInput3 = reader.ReadDouble();
-            args.ToolVoltage48V = reader.ReadSingle();
+            args.ToolVoltage48V = reader.ReadFloat();
             // The tool output voltage is a signed byte, unlike the single-precision voltage and
             // current readings around it.
-            args.ToolOutputVoltage = reader.ReadSByte();
-            args.ToolCurrent = reader.ReadSingle();
-            args.ToolTemperature = reader.ReadSingle();
-            args.ToolMode = (ToolModes)reader.ReadByte();
+            args.ToolOutputVoltage = reader.ReadInt8();
+            args.ToolCurrent = reader.ReadFloat();
+            args.ToolTemperature = reader.ReadFloat();
+            args.ToolMode = (ToolModes)reader.ReadUInt8();
         }
     }
 
@@ -109,9 +110,9 @@ namespace BrineFen.UniversalRobots.PrimaryInterface.Parsers
     {
         protected internal override void Parse(PackageReader reader, ToolModeInfoPackageEventArgs args)
         {
-            args.OutputMode = (OutputModes)reader.ReadByte();
-            args.DigitalOutputMode0 = (DigitalOutputConfigurations)reader.ReadByte();
-            args.DigitalOutputMode1 = (DigitalOutputConfigurations)reader.ReadByte();
+            args.OutputMode = (OutputModes)reader.ReadUInt8();
+            args.DigitalOutputMode0 = (DigitalOutputConfigurations)reader.ReadUInt8();
+            args.DigitalOutputMode1 = (DigitalOutputConfigurations)reader.ReadUInt8();
         }
     }
 
@@ -122,15 +123,15 @@ namespace BrineFen.UniversalRobots.PrimaryInterface.Parsers
             // The project name is length-prefixed by a single byte, so it can hold at most 255
             // bytes.
             byte projectNameLength;
-            projectNameLength = reader.ReadByte();
+            projectNameLength = reader.ReadUInt8();
             args.ProjectName = reader.ReadString((int)projectNameLength);
-            args.MajorVersion = reader.ReadByte();
-            args.MinorVersion = reader.ReadByte();
+            args.MajorVersion = reader.ReadUInt8();
+            args.MinorVersion = reader.ReadUInt8();
             args.BugfixVersion = reader.ReadInt32();
             args.BuildNumber = reader.ReadInt32();
             // The build date has no length prefix and takes every byte left in the package, so it
             // must stay the last read.
-            args.BuildDate = reader.ReadString(reader.GetRemainingLength());
+            args.BuildDate = reader.ReadString(reader.RemainingLength);
         }
     }
 }

@@ -1,9 +1,10 @@
 using BrineFen.UniversalRobots.PrimaryInterface;
 using BrineFen.UniversalRobots.Common;
+using BrineFen.UniversalRobots.Internal;
 
 namespace BrineFen.UniversalRobots.Interface.RobotMessage.FlatBuffers
 {
-    internal class JointDataPackageDecoder : PackageDecoder<JointDataPackageEventArgs>
+    internal class JointDataPackageDecoder : PackageParser<JointDataPackageEventArgs>
     {
         /// <summary>
         /// Reads one joint record; field order must match the packet layout exactly, since every
@@ -15,20 +16,20 @@ namespace BrineFen.UniversalRobots.Interface.RobotMessage.FlatBuffers
             d.Position = a.ReadDouble();
             d.TargetPosition = a.ReadDouble();
             d.ActualSpeed = a.ReadDouble();
-            d.Current = a.ReadSingle();
-            d.Voltage = a.ReadSingle();
-            d.Temperature = a.ReadSingle();
+            d.Current = a.ReadFloat();
+            d.Voltage = a.ReadFloat();
+            d.Temperature = a.ReadFloat();
             // This float is read only to advance the reader past it; dropping the read would shift
             // the mode byte and all following joints.
-            a.ReadSingle();
-            d.JointMode = (JointModes)a.ReadByte();
+            a.ReadFloat();
+            d.JointMode = (JointModes)a.ReadUInt8();
         }
 
         /// <summary>
         /// Joints are stored in base-to-wrist3 order, six records back to back. JointData is copied
         /// out and written back because the properties cannot be passed by ref.
         /// </summary>
-        protected internal override void Decode(PackageReader a, JointDataPackageEventArgs d)
+        protected internal override void Parse(PackageReader a, JointDataPackageEventArgs d)
         {
             JointData baseJoint = d.Base;
             this.ReadJointData(a, ref baseJoint);
