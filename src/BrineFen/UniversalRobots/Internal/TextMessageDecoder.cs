@@ -3,13 +3,13 @@ using BrineFen.UniversalRobots.Rtde;
 
 namespace BrineFen.UniversalRobots.Internal
 {
-	internal class TextMessageDecoder : PacketDecoder<RtdeTextMessageEventArgs>
+	internal class TextMessageDecoder : PackageParser<RtdeTextMessageEventArgs>
 	{
 		/// <summary>
 		/// Field order: length-prefixed message, length-prefixed source, then a one-byte warning
 		/// level.
 		/// </summary>
-		protected internal override void Decode(PacketReader reader, RtdeTextMessageEventArgs args)
+		protected internal override void Parse(PackageReader reader, RtdeTextMessageEventArgs args)
 		{
 			int length = reader.ReadUInt8();
 			args.Message = reader.ReadString(length);

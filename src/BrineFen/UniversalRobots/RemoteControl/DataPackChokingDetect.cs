@@ -1,22 +1,22 @@
 using BrineFen.UniversalRobots.RemoteControl;
-using BrineFen.UniversalRobots.TinyClientNet;
 using BrineFen.UniversalRobots.Common;
+using BrineFen.UniversalRobots.Internal;
 
 namespace BrineFen.UniversalRobots.RemoteControl
 {
-    internal class DataPackChokingDetect : DataPackage<DataPackChokingDetectEventArgs>
+    internal class DataPackChokingDetect : PackageParser<DataPackChokingDetectEventArgs>
     {
         /// <summary>
         /// The four reads must stay in this order, since each consumes the next unsigned value from
         /// the stream.
         /// </summary>
-        protected internal override void GetData(ByteStore r, DataPackChokingDetectEventArgs args)
+        protected internal override void Parse(PackageReader r, DataPackChokingDetectEventArgs args)
         {
             // First value read: the detection flag.
-            args.ChokingDetect = r.ReadUInt();
-            args.SafetyState = r.ReadUInt();
-            args.ReverseTrigerrState = r.ReadUInt();
-            args.SafetyCode = r.ReadUInt();
+            args.ChokingDetect = r.ReadUInt32();
+            args.SafetyState = r.ReadUInt32();
+            args.ReverseTrigerrState = r.ReadUInt32();
+            args.SafetyCode = r.ReadUInt32();
         }
     }
 }

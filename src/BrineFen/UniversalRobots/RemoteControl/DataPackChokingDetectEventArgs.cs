@@ -1,5 +1,4 @@
 using System;
-using BrineFen.UniversalRobots.TinyClientNet;
 using BrineFen.UniversalRobots.Common;
 
 namespace BrineFen.UniversalRobots.RemoteControl

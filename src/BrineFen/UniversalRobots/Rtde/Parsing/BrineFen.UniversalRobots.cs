@@ -1,15 +1,16 @@
 using System;
 using System.IO;
 using System.Collections.Generic;
+using BrineFen.UniversalRobots.Internal;
 
 namespace BrineFen.UniversalRobots.Rtde.Parsing
 {
-    class RtdeBasicRequestParser : RtdePackageParser<BrineFen.UniversalRobots.Rtde.RtdeBasicRequestEventArgs>
+    class RtdeBasicRequestParser : PackageParser<BrineFen.UniversalRobots.Rtde.RtdeBasicRequestEventArgs>
     {
-        protected internal override void Parse(RtdeReader reader, BrineFen.UniversalRobots.Rtde.RtdeBasicRequestEventArgs args)
+        protected internal override void Parse(PackageReader reader, BrineFen.UniversalRobots.Rtde.RtdeBasicRequestEventArgs args)
         {
             // Any nonzero byte counts as accepted.
-            args.Accepted = reader.ReadByte() != 0;
+            args.Accepted = reader.ReadUInt8() != 0;
         }
     }
 
@@ -25,27 +26,27 @@ namespace BrineFen.UniversalRobots.Rtde.Parsing
         internal BrineFen.UniversalRobots.Rtde.RtdeInputSetupItem[] InputSetupItems;
     }
 
-    class RtdeSetupInputsParser : RtdePackageParser<BrineFen.UniversalRobots.Rtde.RtdeControlPackageSetupInputsEventArgs>
+    class RtdeSetupInputsParser : PackageParser<BrineFen.UniversalRobots.Rtde.RtdeControlPackageSetupInputsEventArgs>
     {
         internal BrineFen.UniversalRobots.Rtde.RtdeInputSetupItem[] InputSetupItems;
-        protected internal override void Parse(RtdeReader reader, BrineFen.UniversalRobots.Rtde.RtdeControlPackageSetupInputsEventArgs args)
+        protected internal override void Parse(PackageReader reader, BrineFen.UniversalRobots.Rtde.RtdeControlPackageSetupInputsEventArgs args)
         {
-            args.InputRecipeId = reader.ReadByte();
+            args.InputRecipeId = reader.ReadUInt8();
             args.VariableTypes = RtdeSetupOutputsParser.ReadVariableTypes<BrineFen.UniversalRobots.Rtde.RtdeInputSetupItem, BrineFen.UniversalRobots.Rtde.RtdeInputData>(reader, InputSetupItems);
         }
     }
 
-    class RtdeSetupOutputsParser : RtdePackageParser<BrineFen.UniversalRobots.Rtde.RtdeControlPackageSetupOutputsEventArgs>
+    class RtdeSetupOutputsParser : PackageParser<BrineFen.UniversalRobots.Rtde.RtdeControlPackageSetupOutputsEventArgs>
     {
         internal BrineFen.UniversalRobots.Rtde.RtdeVersions Version;
         internal BrineFen.UniversalRobots.Rtde.RtdeOutputSetupItem[] OutputSetupItems;
-        protected internal override void Parse(RtdeReader reader, BrineFen.UniversalRobots.Rtde.RtdeControlPackageSetupOutputsEventArgs args)
+        protected internal override void Parse(PackageReader reader, BrineFen.UniversalRobots.Rtde.RtdeControlPackageSetupOutputsEventArgs args)
         {
             // Only V2 replies carry an output recipe id before the type list; otherwise the whole
             // payload is the type list.
             if (Version == BrineFen.UniversalRobots.Rtde.RtdeVersions.V2)
             {
-                args.OutputRecipeId = reader.ReadByte();
+                args.OutputRecipeId = reader.ReadUInt8();
             }
             args.VariableTypes = ReadVariableTypes<BrineFen.UniversalRobots.Rtde.RtdeOutputSetupItem, BrineFen.UniversalRobots.Rtde.RtdeOutputData>(reader, OutputSetupItems);
         }
@@ -54,13 +55,13 @@ namespace BrineFen.UniversalRobots.Rtde.Parsing
         /// Splits the comma-separated type list from the rest of the payload and checks it against
         /// the requested setup items.
         /// </summary>
-        internal static string[] ReadVariableTypes<TItem, TData>(RtdeReader reader, TItem[] items) where TItem : 
+        internal static string[] ReadVariableTypes<TItem, TData>(PackageReader reader, TItem[] items) where TItem : 
             BrineFen.UniversalRobots.Rtde.Internal.RtdeSetupItem<TData>
             where TData : Enum
         {
             // With no bytes left the result is an empty array, so a non-empty items list then
             // fails the count check rather than the null check.
-            string[] types = reader.Remaining() > 0 ? reader.ReadString(reader.Remaining())?.Split(new char[] {','}) : new string[] {};
+            string[] types = reader.RemainingLength > 0 ? reader.ReadString(reader.RemainingLength)?.Split(new char[] {','}) : new string[] {};
             if (types == null)
             {
                 throw new NullReferenceException(StringTable.NoVariableTypesReceived());
@@ -98,20 +99,20 @@ namespace BrineFen.UniversalRobots.Rtde.Parsing
         }
     }
 
-    class RtdeDataPackageParser : RtdePackageParser<BrineFen.UniversalRobots.Rtde.RtdeDataPackageEventArgs>
+    class RtdeDataPackageParser : PackageParser<BrineFen.UniversalRobots.Rtde.RtdeDataPackageEventArgs>
     {
         internal BrineFen.UniversalRobots.Rtde.RtdeOutputSetupItem[] OutputSetupItems;
         internal BrineFen.UniversalRobots.Rtde.RtdeOutputValues OutputValues;
         internal BrineFen.UniversalRobots.Rtde.RtdeVersions Version;
         double _lastTimestamp;
-        protected internal override void Parse(RtdeReader reader, BrineFen.UniversalRobots.Rtde.RtdeDataPackageEventArgs args)
+        protected internal override void Parse(PackageReader reader, BrineFen.UniversalRobots.Rtde.RtdeDataPackageEventArgs args)
         {
             // Stays 0 unless a Timestamp item is present in the output setup.
             double frequency = 0.0;
             args.OutputDataValues = OutputValues;
             // The recipe id byte is present only in V2 packages; other versions report 0 and the
             // first byte is taken as the first value.
-            args.OutputRecipeId = Version == BrineFen.UniversalRobots.Rtde.RtdeVersions.V2 ? reader.ReadByte() : (byte)0;
+            args.OutputRecipeId = Version == BrineFen.UniversalRobots.Rtde.RtdeVersions.V2 ? reader.ReadUInt8() : (byte)0;
             // Values are read in setup item order, which must match the order the robot sends them
             // in, since the reader has no field markers.
             foreach (BrineFen.UniversalRobots.Rtde.RtdeOutputSetupItem item in OutputSetupItems)
@@ -123,10 +124,10 @@ namespace BrineFen.UniversalRobots.Rtde.Parsing
                     // Array types read a single element here, so one byte, int or double is
                     // consumed per item.
                     case BrineFen.UniversalRobots.Rtde.RtdeTypes.BoolArray:
-                        value = reader.ReadByte() != 0;
+                        value = reader.ReadUInt8() != 0;
                         break;
                     case BrineFen.UniversalRobots.Rtde.RtdeTypes.Uint8:
-                        value = reader.ReadByte();
+                        value = reader.ReadUInt8();
                         break;
                     case BrineFen.UniversalRobots.Rtde.RtdeTypes.Uint32:
                         value = reader.ReadUInt32();
