@@ -458,7 +458,7 @@ namespace 쥑
                 }
 
                 byte[] buffer = new byte[client.Available];
-                global::줍.죿.쥑(stream, buffer, 0, buffer.Length);
+                global::줍.StreamExtensions.ReadExactly(stream, buffer, 0, buffer.Length);
                 var request = HttpRequest.Parse(Encoding.UTF8.GetString(buffer));
 
                 if (request == null)

@@ -17,7 +17,7 @@ namespace 줍
         }
 
         /// <summary>
-        /// Like the shifted feedback mode, the register takes the output bytes after each block.
+        /// Unlike the shifted feedback mode, the register takes the keystream after each block.
         /// </summary>
         public override int 쥑(byte[] inputBuffer, int inputOffset, int inputCount, byte[] outputBuffer, int outputOffset)
         {
@@ -44,15 +44,16 @@ namespace 줍
                 outputBuffer[outputOffset + i] = (byte) (this.ivOutput[i] ^ inputBuffer[inputOffset + i]);
             }
 
-            // Shift left by apr bytes, then append the output, so the register length stays fixed.
+            // Shift left by apr bytes, then append the keystream, so the register length stays
+            // fixed.
             Buffer.BlockCopy(apq, apr, apq, 0, apq.Length - apr);
-            Buffer.BlockCopy(outputBuffer, outputOffset, apq, apq.Length - apr, apr);
+            Buffer.BlockCopy(this.ivOutput, 0, apq, apq.Length - apr, apr);
             return apr;
         }
 
         /// <summary>
-        /// Decryption repeats encryption exactly, so the register is fed the plaintext this step
-        /// produces, not the incoming ciphertext.
+        /// Decryption repeats encryption exactly, so the register is fed the same keystream, not
+        /// the data.
         /// </summary>
         public override int 줆(byte[] inputBuffer, int inputOffset, int inputCount, byte[] outputBuffer, int outputOffset)
         {
@@ -79,9 +80,9 @@ namespace 줍
             }
 
             Buffer.BlockCopy(apq, apr, apq, 0, apq.Length - apr);
-            // Feeding back the output here keeps this method matching the encrypt direction step
-            // by step.
-            Buffer.BlockCopy(outputBuffer, outputOffset, apq, apq.Length - apr, apr);
+            // Feeding back the keystream here keeps this method matching the encrypt direction
+            // step by step.
+            Buffer.BlockCopy(this.ivOutput, 0, apq, apq.Length - apr, apr);
             return apr;
         }
     }
