@@ -87,6 +87,14 @@ namespace BrineFen.UniversalRobots.Internal
             long flagLong = Convert.ToInt64(flag);
             return (valueLong & flagLong) == flagLong;
         }
+
+        public static void ForEach<T>(this IEnumerable<T> values, Action<T> action)
+        {
+            foreach (var value in values)
+            {
+                action(value);
+            }
+        }
     }
 
     /// <summary>
