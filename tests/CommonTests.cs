@@ -142,8 +142,12 @@ namespace BrineFen.UniversalRobots.Tests
             var pulled = new List<int>();
             var lazy = new LazyEnumerator<int>(Enumerable.Range(1, 3).Select(i => { pulled.Add(i); return i; }));
             var first = lazy.GetEnumerator();
+            var second = lazy.GetEnumerator();
             first.MoveNext();
-            Assert.Equal(new[] { 1, 2, 3 }, lazy.ToArray());
+            second.MoveNext();
+            second.MoveNext();
+            Assert.Equal(1, first.Current);
+            Assert.Equal(2, second.Current);
             Assert.Equal(3, lazy.Count);
             Assert.Equal(new[] { 1, 2, 3 }, pulled);
         }
