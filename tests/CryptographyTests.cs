@@ -35,22 +35,27 @@ namespace BrineFen.UniversalRobots.Tests
         }
 
         [Theory]
-        [InlineData("CBC")]
-        [InlineData("CFB")]
-        [InlineData("CTR")]
-        [InlineData("OFB")]
-        public void ModeDecryptsWhatItEncrypted(string name)
+        [InlineData("CBC", false)]
+        [InlineData("CBC", true)]
+        [InlineData("CFB", false)]
+        [InlineData("CTR", false)]
+        [InlineData("OFB", false)]
+        public void ModeDecryptsWhatItEncrypted(string name, bool inPlace)
         {
             var iv = Enumerable.Range(1, 16).Select(i => (byte)i).ToArray();
             var plain = Encoding.ASCII.GetBytes("Three blocks of plaintext that run to 48 bytes..");
             var encryptor = Mode(name, iv);
             var decryptor = Mode(name, iv);
             var cipher = new byte[48];
-            var back = new byte[48];
             for (int i = 0; i < 48; i += 16)
             {
                 encryptor.쥑(plain, i, 16, cipher, i);
-                decryptor.줆(cipher, i, 16, back, i);
+            }
+
+            var back = inPlace ? (byte[])cipher.Clone() : new byte[48];
+            for (int i = 0; i < 48; i += 16)
+            {
+                decryptor.줆(inPlace ? back : cipher, i, 16, back, i);
             }
             Assert.NotEqual(plain, cipher);
             Assert.Equal(plain, back);

@@ -68,8 +68,9 @@ namespace 줍
                     b.dn.줵줼(), apr));
             }
 
-            // If outputBuffer overlaps inputBuffer, this call overwrites the ciphertext that is
-            // copied into apq below.
+            // The ciphertext is kept before the call, since outputBuffer may overlap inputBuffer.
+            byte[] ciphertext = new byte[apq.Length];
+            Buffer.BlockCopy(inputBuffer, inputOffset, ciphertext, 0, apq.Length);
             app.줆(inputBuffer, inputOffset, inputCount, outputBuffer, outputOffset);
             for (var i = 0; i < apr; i++)
             {
@@ -77,7 +78,7 @@ namespace 줍
             }
 
             // The input ciphertext, not the output, becomes the next chaining value.
-            Buffer.BlockCopy(inputBuffer, inputOffset, apq, 0, apq.Length);
+            Buffer.BlockCopy(ciphertext, 0, apq, 0, apq.Length);
             return apr;
         }
     }
