@@ -153,6 +153,12 @@ namespace BrineFen.UniversalRobots.Tests
         }
 
         [Fact]
+        public void LazyEnumerableEnumeratesAsAPlainEnumerable()
+        {
+            Assert.Equal(new object[] { 1, 2 }, new LazyEnumerable<int>(new[] { 1, 2 }).Cast<object>());
+        }
+
+        [Fact]
         public void FlagTest()
         {
             Assert.True(AttributeTargets.Class.HasTheFlag((AttributeTargets)0));

@@ -336,7 +336,7 @@ namespace BrineFen.UniversalRobots.Internal
 
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
         {
-            throw new NotSupportedException();
+            return this.GetEnumerator();
         }
     }
 }
