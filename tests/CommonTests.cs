@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using System.Xml.Linq;
 using BrineFen.UniversalRobots.Common;
 using BrineFen.UniversalRobots.Dashboard;
@@ -17,8 +20,22 @@ namespace BrineFen.UniversalRobots.Tests
         [Fact]
         public void XmlRpcServerStartsAndStops()
         {
-            var server = new XmlRpcServer(0);
+            var free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            int port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            var server = new XmlRpcServer(port);
             Assert.True(server.IsRunning());
+
+            // A client that closes at once must not hold up the next one.
+            new TcpClient("localhost", port).Close();
+            using (var client = new TcpClient("localhost", port))
+            {
+                client.ReceiveTimeout = 5000;
+                client.GetStream().Write(Encoding.ASCII.GetBytes("GET / HTTP/1.1\r\n\r\n"));
+                Assert.InRange(client.GetStream().Read(new byte[1], 0, 1), 0, 1);
+            }
+
             server.Stop();
             Assert.False(server.IsRunning());
         }

@@ -54,7 +54,7 @@ namespace 쥑
 
         internal void Stop()
         {
-            GetServer().Stop();
+            GetServer()?.Stop();
             SetServer((HttpServer)null);
         }
 
@@ -97,26 +97,27 @@ namespace 쥑
             XElement answer = null;
             HttpResponse response = new HttpResponse(HttpStatus.Ok);
             response.GetHeaders().Add(b.dn.줍(), b.dn.줟());
-            XDocument document;
-            using (XmlReader reader = XmlReader.Create(new StringReader(request.GetBody()), new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null }))
-            {
-                document = XDocument.Load(reader);
-            }
-            string methodName = document.Element((XName)(b.dn.죞())).Element((XName)(b.dn.줢())).Value;
-            List<XmlRpcValue> parameters = new List<XmlRpcValue>();
-
-            foreach (XElement element in document.Elements((XName)(b.dn.죞())).Elements((XName)(b.dn.죣())).Elements((XName)(b.dn.줵())).Elements((XName)(b.dn.줹())))
-            {
-                XmlRpcValue value = XmlRpcValue.줆(element.Elements().FirstOrDefault());
-
-                if (value != null)
-                {
-                    parameters.Add(value);
-                }
-            }
 
             try
             {
+                XDocument document;
+                using (XmlReader reader = XmlReader.Create(new StringReader(request.GetBody()), new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null }))
+                {
+                    document = XDocument.Load(reader);
+                }
+                string methodName = document.Element((XName)(b.dn.죞())).Element((XName)(b.dn.줢())).Value;
+                List<XmlRpcValue> parameters = new List<XmlRpcValue>();
+
+                foreach (XElement element in document.Elements((XName)(b.dn.죞())).Elements((XName)(b.dn.죣())).Elements((XName)(b.dn.줵())).Elements((XName)(b.dn.줹())))
+                {
+                    XmlRpcValue value = XmlRpcValue.줆(element.Elements().FirstOrDefault());
+
+                    if (value != null)
+                    {
+                        parameters.Add(value);
+                    }
+                }
+
                 XmlRpcEventArg eventArg = new XmlRpcEventArg(methodName, parameters.ToArray(), document, request.GetRemoteEndPoint());
                 requestReceived?.Invoke(eventArg);
                 answer = XElement.Parse(b.dn.죭() + (eventArg.Answer?.줍()?.ToString() ?? b.dn.쥇()) + b.dn.쥎());
@@ -273,13 +274,15 @@ namespace 쥑
 
                 for (var i = 1; i <= lines.Length - 1; i++)
                 {
-                    if (lines[i].Equals(string.Empty))
+                    if (!inBody && lines[i].Equals(string.Empty))
                     {
                         inBody = true;
                     }
                     else if (inBody)
                     {
-                        request.SetBody(request.GetBody() + (request.GetBody().Equals(string.Empty) ? string.Empty : b.dn.줕()) + lines[i]);
+                        // The rest of the text, blank lines included, is the body.
+                        request.SetBody(string.Join(b.dn.줕(), lines, i, lines.Length - i));
+                        break;
                     }
                     else
                     {
@@ -418,6 +421,11 @@ namespace 쥑
 
             object syncRoot = new object();
 
+            /// <summary>
+            /// Milliseconds a client has to send its request.
+            /// </summary>
+            const int ClientTimeout = 10000;
+
             public HttpServer(int port, RequestHandler handler)
             {
                 Handler = handler;
@@ -451,15 +459,29 @@ namespace 쥑
             void HandleClient(TcpClient client)
             {
                 NetworkStream stream = client.GetStream();
+                client.ReceiveTimeout = ClientTimeout;
 
-                while (!stream.DataAvailable)
+                // Readable with nothing to read means the client closed; not readable in time means
+                // it stayed silent. Either way no request comes.
+                if (!client.Client.Poll(ClientTimeout * 1000, SelectMode.SelectRead) || !stream.DataAvailable)
                 {
-                    Thread.Sleep(20);
+                    return;
                 }
 
                 byte[] buffer = new byte[client.Available];
                 global::줍.StreamExtensions.ReadExactly(stream, buffer, 0, buffer.Length);
                 var request = HttpRequest.Parse(Encoding.UTF8.GetString(buffer));
+                string length;
+                int missing;
+
+                // A body that arrives in several segments is read on up to the length its header gives.
+                while (request != null && request.GetHeaders().TryGetValue(b.dn.줳(), out length) && int.TryParse(length, out missing)
+                    && (missing -= Encoding.UTF8.GetByteCount(request.GetBody())) > 0)
+                {
+                    Array.Resize(ref buffer, buffer.Length + missing);
+                    global::줍.StreamExtensions.ReadExactly(stream, buffer, buffer.Length - missing, missing);
+                    request = HttpRequest.Parse(Encoding.UTF8.GetString(buffer));
+                }
 
                 if (request == null)
                 {
@@ -484,8 +506,19 @@ namespace 쥑
                     try
                     {
                         TcpClient client = listener.AcceptTcpClient();
-                        HandleClient(client);
-                        client.Close();
+                        try
+                        {
+                            HandleClient(client);
+                        }
+                        catch (Exception exception)
+                        {
+                            // One client's failure is reported; the server goes on with the next.
+                            errorOccurred?.Invoke(exception);
+                        }
+                        finally
+                        {
+                            client.Close();
+                        }
                     }
                     catch (SocketException socketException) when (socketException.SocketErrorCode == SocketError.Interrupted)
                     {
