@@ -5,7 +5,6 @@ using System.Text;
 using Cryptography;
 using Xunit;
 using 줍;
-using 쥑;
 
 namespace BrineFen.UniversalRobots.Tests
 {
@@ -14,9 +13,9 @@ namespace BrineFen.UniversalRobots.Tests
         static readonly byte[] Key = Encoding.ASCII.GetBytes("Key");
         static readonly byte[] Plaintext = Encoding.ASCII.GetBytes("Plaintext");
 
-        static 죟 Mode(string name, byte[] iv)
+        static CipherMode Mode(string name, byte[] iv)
         {
-            죟 mode = name == "CBC" ? new 줦(iv) : name == "CFB" ? new 죢(iv) : name == "CTR" ? new 죚(iv) : (죟)new 줊(iv);
+            CipherMode mode = name == "CBC" ? new CbcMode(iv) : name == "CFB" ? new CfbMode(iv) : name == "CTR" ? new CtrMode(iv) : (CipherMode)new OfbMode(iv);
             mode.Initialize(new Rc4Cipher(Key, false), iv.Length);
             return mode;
         }
@@ -24,13 +23,13 @@ namespace BrineFen.UniversalRobots.Tests
         [Fact]
         public void PaddingsFillUpToTheBlockSize()
         {
-            foreach (var padding in new 죻[] { new 줨(), new 죺() })
+            foreach (var padding in new Padding[] { new Pkcs7Padding(), new Pkcs5Padding() })
             {
-                var padded = padding.쥑(16, Enumerable.Repeat((byte)7, 20).ToArray(), 0, 20);
+                var padded = padding.Pad(16, Enumerable.Repeat((byte)7, 20).ToArray(), 0, 20);
                 Assert.Equal(32, padded.Length);
                 Assert.All(padded.Take(20), value => Assert.Equal(7, value));
                 Assert.All(padded.Skip(20), value => Assert.Equal(12, value));
-                Assert.Equal(Enumerable.Repeat((byte)16, 16), padding.쥑(16, new byte[16], 0, 16).Skip(16));
+                Assert.Equal(Enumerable.Repeat((byte)16, 16), padding.Pad(16, new byte[16], 0, 16).Skip(16));
             }
         }
 
@@ -49,13 +48,13 @@ namespace BrineFen.UniversalRobots.Tests
             var cipher = new byte[48];
             for (int i = 0; i < 48; i += 16)
             {
-                encryptor.쥑(plain, i, 16, cipher, i);
+                encryptor.EncryptBlock(plain, i, 16, cipher, i);
             }
 
             var back = inPlace ? (byte[])cipher.Clone() : new byte[48];
             for (int i = 0; i < 48; i += 16)
             {
-                decryptor.줆(inPlace ? back : cipher, i, 16, back, i);
+                decryptor.DecryptBlock(inPlace ? back : cipher, i, 16, back, i);
             }
             Assert.NotEqual(plain, cipher);
             Assert.Equal(plain, back);
@@ -66,8 +65,8 @@ namespace BrineFen.UniversalRobots.Tests
         {
             var mode = Mode("CBC", new byte[16]);
             var cipher = new byte[32];
-            mode.쥑(new byte[16], 0, 16, cipher, 0);
-            mode.쥑(new byte[16], 0, 16, cipher, 16);
+            mode.EncryptBlock(new byte[16], 0, 16, cipher, 0);
+            mode.EncryptBlock(new byte[16], 0, 16, cipher, 16);
             Assert.NotEqual(cipher.Take(16), cipher.Skip(16));
         }
 
@@ -80,54 +79,54 @@ namespace BrineFen.UniversalRobots.Tests
             next[14] = 1;
             var mode = Mode("CTR", iv);
             var output = new byte[32];
-            mode.쥑(new byte[16], 0, 16, output, 0);
-            mode.쥑(new byte[16], 0, 16, output, 16);
+            mode.EncryptBlock(new byte[16], 0, 16, output, 0);
+            mode.EncryptBlock(new byte[16], 0, 16, output, 16);
             var cipher = new Rc4Cipher(Key, false);
-            Assert.Equal(cipher.쥑(iv, 0, 16).Concat(cipher.쥑(next, 0, 16)), output);
+            Assert.Equal(cipher.Encrypt(iv, 0, 16).Concat(cipher.Encrypt(next, 0, 16)), output);
         }
 
         [Fact]
         public void BlockOfTheWrongSizeThrows()
         {
-            Assert.Throws<ArgumentException>(() => Mode("CFB", new byte[16]).쥑(new byte[16], 0, 8, new byte[16], 0));
+            Assert.Throws<ArgumentException>(() => Mode("CFB", new byte[16]).EncryptBlock(new byte[16], 0, 8, new byte[16], 0));
         }
 
         [Fact]
         public void Rc4WithAndWithoutTheDrop()
         {
             var expected = new byte[] { 0xBB, 0xF3, 0x16, 0xE8, 0xD9, 0x40, 0xAF, 0x0A, 0xD3 };
-            Assert.Equal(expected, new Rc4Cipher(Key, false).쥑(Plaintext, 0, Plaintext.Length));
+            Assert.Equal(expected, new Rc4Cipher(Key, false).Encrypt(Plaintext, 0, Plaintext.Length));
 
             var skipped = new Rc4Cipher(Key, false);
-            skipped.쥑(new byte[1536], 0, 1536);
-            var dropped = new Rc4Cipher(Key, true).쥑(Plaintext, 0, Plaintext.Length);
+            skipped.Encrypt(new byte[1536], 0, 1536);
+            var dropped = new Rc4Cipher(Key, true).Encrypt(Plaintext, 0, Plaintext.Length);
             Assert.NotEqual(expected, dropped);
-            Assert.Equal(skipped.쥑(Plaintext, 0, Plaintext.Length), dropped);
+            Assert.Equal(skipped.Encrypt(Plaintext, 0, Plaintext.Length), dropped);
 
-            Assert.Throws<IndexOutOfRangeException>(() => new Rc4Cipher(Key, false).쥑(Plaintext, 5, 5));
+            Assert.Throws<IndexOutOfRangeException>(() => new Rc4Cipher(Key, false).Encrypt(Plaintext, 5, 5));
         }
 
         [Fact]
         public void HexAndBase64()
         {
             var data = new byte[] { 0x3C, 0xA0, 0x09 };
-            Assert.Equal("3CA009", 줁.줆(data));
-            Assert.Equal("3ca009", 줁.줍(data));
-            Assert.Equal(data, 줁.쥑("3ca009"));
-            Assert.Equal(data, 줁.쥑("3CA009"));
-            Assert.Throws<FormatException>(() => 줁.쥑("3CA"));
-            Assert.Equal(data, 줁.줆(줁.줟(data)));
+            Assert.Equal("3CA009", ByteHelpers.ToHexUpper(data));
+            Assert.Equal("3ca009", ByteHelpers.ToHexLower(data));
+            Assert.Equal(data, ByteHelpers.FromHex("3ca009"));
+            Assert.Equal(data, ByteHelpers.FromHex("3CA009"));
+            Assert.Throws<FormatException>(() => ByteHelpers.FromHex("3CA"));
+            Assert.Equal(data, ByteHelpers.FromBase64(ByteHelpers.ToBase64(data)));
         }
 
         [Fact]
         public void CompareAndClear()
         {
-            Assert.True(줁.쥑(new byte[] { 1, 2 }, new byte[] { 1, 2 }));
-            Assert.False(줁.쥑(new byte[] { 1, 2 }, new byte[] { 1, 3 }));
-            Assert.Throws<ArgumentException>(() => 줁.쥑(new byte[] { 1 }, new byte[] { 1, 2 }));
+            Assert.True(ByteHelpers.ConstantTimeEquals(new byte[] { 1, 2 }, new byte[] { 1, 2 }));
+            Assert.False(ByteHelpers.ConstantTimeEquals(new byte[] { 1, 2 }, new byte[] { 1, 3 }));
+            Assert.Throws<ArgumentException>(() => ByteHelpers.ConstantTimeEquals(new byte[] { 1 }, new byte[] { 1, 2 }));
 
             var buffer = new byte[] { 1, 2, 3 };
-            줁.쥑(buffer);
+            ByteHelpers.Clear(buffer);
             Assert.Equal(new byte[3], buffer);
         }
 

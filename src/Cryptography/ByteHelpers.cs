@@ -1,15 +1,15 @@
 using System;
 using System.Runtime.CompilerServices;
 
-namespace 쥑
+namespace Cryptography
 {
-    internal static class 줁
+    internal static class ByteHelpers
     {
         /// <summary>
         /// Returns true only when the arrays match; arrays of different lengths throw rather than
         /// return false.
         /// </summary>
-        internal static bool 쥑(byte[] left, byte[] right)
+        internal static bool ConstantTimeEquals(byte[] left, byte[] right)
         {
             if (left == null)
             {
@@ -26,14 +26,14 @@ namespace 쥑
                 throw new ArgumentException(b.dn.줆줐());
             }
 
-            return 줆(left, 0, right, 0, left.Length) != 0;
+            return ConstantTimeEqualsCore(left, 0, right, 0, left.Length) != 0;
         }
 
         /// <summary>
         /// Segments must have equal Count; offsets are not range-checked here beyond what
         /// ArraySegment ensures.
         /// </summary>
-        internal static bool 쥑(ArraySegment<byte> left, ArraySegment<byte> right)
+        internal static bool ConstantTimeEquals(ArraySegment<byte> left, ArraySegment<byte> right)
         {
             if (left.Array == null)
             {
@@ -50,13 +50,13 @@ namespace 쥑
                 throw new ArgumentException(b.dn.줆줄());
             }
 
-            return 줆(left.Array, left.Offset, right.Array, right.Offset, left.Count) != 0;
+            return ConstantTimeEqualsCore(left.Array, left.Offset, right.Array, right.Offset, left.Count) != 0;
         }
 
         /// <summary>
         /// Bounds are checked up front so the comparison loop itself has no early exits.
         /// </summary>
-        internal static bool 쥑(byte[] left, int leftOffset, byte[] right, int rightOffset, int count)
+        internal static bool ConstantTimeEquals(byte[] left, int leftOffset, byte[] right, int rightOffset, int count)
         {
             if (left == null)
             {
@@ -93,13 +93,13 @@ namespace 쥑
                 throw new ArgumentException(b.dn.줆줦());
             }
 
-            return 줆(left, leftOffset, right, rightOffset, count) != 0;
+            return ConstantTimeEqualsCore(left, leftOffset, right, rightOffset, count) != 0;
         }
 
         /// <summary>
         /// Every byte is visited regardless of mismatches, so time depends only on count.
         /// </summary>
-        private static uint 줆(byte[] left, int leftOffset, byte[] right, int rightOffset, int count)
+        private static uint ConstantTimeEqualsCore(byte[] left, int leftOffset, byte[] right, int rightOffset, int count)
         {
             var difference = 0;
             for (var i = 0; i < count; i++)
@@ -109,20 +109,20 @@ namespace 쥑
 
             // difference is 0 to 255; only 0 minus 1 gives -1 with bit 8 set, so the result is 1
             // on equality and 0 otherwise, and count 0 gives 1.
-            return (uint) (1 & ((uint) (difference - 1) >> 8));
+            return 1 & ((uint) (difference - 1) >> 8);
         }
 
-        internal static void 쥑(byte[] buffer)
+        internal static void Clear(byte[] buffer)
         {
             if (buffer == null)
             {
                 throw new ArgumentNullException(b.dn.줆줁());
             }
 
-            줆(buffer, 0, buffer.Length);
+            ClearCore(buffer, 0, buffer.Length);
         }
 
-        internal static void 쥑(byte[] buffer, int offset, int count)
+        internal static void Clear(byte[] buffer, int offset, int count)
         {
             if (buffer == null)
             {
@@ -145,35 +145,35 @@ namespace 쥑
                 throw new ArgumentException(b.dn.줆죚());
             }
 
-            줆(buffer, offset, count);
+            ClearCore(buffer, offset, count);
         }
 
-        internal static void 쥑(ArraySegment<byte> buffer)
+        internal static void Clear(ArraySegment<byte> buffer)
         {
             if (buffer.Array == null)
             {
                 throw new ArgumentNullException(b.dn.줆줊());
             }
 
-            줆(buffer.Array, buffer.Offset, buffer.Count);
+            ClearCore(buffer.Array, buffer.Offset, buffer.Count);
         }
 
         /// <summary>
         /// NoInlining keeps the clearing call from being folded into callers.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static void 줆(byte[] buffer, int offset, int count)
+        internal static void ClearCore(byte[] buffer, int offset, int count)
         {
             Array.Clear(buffer, offset, count);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static void 쥑<T>(ref T value) where T : struct
+        internal static void Clear<T>(ref T value) where T : struct
         {
             value = default(T);
         }
 
-        internal static string 줆(byte[] data)
+        internal static string ToHexUpper(byte[] data)
         {
             if (data == null)
             {
@@ -194,7 +194,7 @@ namespace 쥑
             return new string(chars);
         }
 
-        internal static string 줍(byte[] data)
+        internal static string ToHexLower(byte[] data)
         {
             if (data == null)
             {
@@ -215,7 +215,7 @@ namespace 쥑
             return new string(chars);
         }
 
-        internal static byte[] 쥑(string hex)
+        internal static byte[] FromHex(string hex)
         {
             if (hex == null)
             {
@@ -239,24 +239,24 @@ namespace 쥑
             return bytes;
         }
 
-        internal static string 줟(byte[] data)
+        internal static string ToBase64(byte[] data)
         {
             if (data == null)
             {
                 return null;
             }
 
-            return (Convert.ToBase64String(data));
+            return Convert.ToBase64String(data);
         }
 
-        internal static byte[] 줆(string base64)
+        internal static byte[] FromBase64(string base64)
         {
             if (base64 == null)
             {
                 return null;
             }
 
-            return (Convert.FromBase64String(base64));
+            return Convert.FromBase64String(base64);
         }
     }
 }

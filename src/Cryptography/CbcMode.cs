@@ -1,12 +1,10 @@
 using System;
-using System.Runtime.CompilerServices;
-using System.Security.Cryptography;
 
-namespace 줍
+namespace Cryptography
 {
-    internal class 줦 : 쥑.죟
+    internal class CbcMode : CipherMode
     {
-        public 줦(byte[] iv) : base(iv)
+        public CbcMode(byte[] iv) : base(iv)
         {
         }
 
@@ -14,72 +12,72 @@ namespace 줍
         /// Each block is XORed into the chaining state before it is enciphered, so blocks must be
         /// processed in order.
         /// </summary>
-        public override int 쥑(byte[] inputBuffer, int inputOffset, int inputCount, byte[] outputBuffer, int outputOffset)
+        public override int EncryptBlock(byte[] inputBuffer, int inputOffset, int inputCount, byte[] outputBuffer, int outputOffset)
         {
-            if (inputBuffer.Length - inputOffset < apr)
+            if (inputBuffer.Length - inputOffset < blockSize)
             {
                 throw new ArgumentException(b.dn.줵줇());
             }
 
-            if (outputBuffer.Length - outputOffset < apr)
+            if (outputBuffer.Length - outputOffset < blockSize)
             {
                 throw new ArgumentException(b.dn.줵줌());
             }
 
-            if (inputCount != apr)
+            if (inputCount != blockSize)
             {
                 throw new ArgumentException(string.Format(System.Globalization.CultureInfo.CurrentCulture,
-                    b.dn.줵줼(), apr));
+                    b.dn.줵줼(), blockSize));
             }
 
-            // The plaintext is folded into apq in place, so apq no longer holds the previous
-            // ciphertext.
-            for (var i = 0; i < apr; i++)
+            // The plaintext is folded into the register in place, so the register no longer holds the
+            // previous ciphertext.
+            for (var i = 0; i < blockSize; i++)
             {
-                apq[i] ^= inputBuffer[inputOffset + i];
+                register[i] ^= inputBuffer[inputOffset + i];
             }
 
-            app.쥑(apq, 0, inputCount, outputBuffer, outputOffset);
+            cipher.EncryptBlock(register, 0, inputCount, outputBuffer, outputOffset);
 
             // The ciphertext just written becomes the chaining value for the next block.
-            Buffer.BlockCopy(outputBuffer, outputOffset, apq, 0, apq.Length);
-            return apr;
+            Buffer.BlockCopy(outputBuffer, outputOffset, register, 0, register.Length);
+            return blockSize;
         }
 
         /// <summary>
         /// Decryption undoes the cipher first and then XORs the previous ciphertext, the reverse of
         /// encryption.
         /// </summary>
-        public override int 줆(byte[] inputBuffer, int inputOffset, int inputCount, byte[] outputBuffer, int outputOffset)
+        public override int DecryptBlock(byte[] inputBuffer, int inputOffset, int inputCount, byte[] outputBuffer, int outputOffset)
         {
-            if (inputBuffer.Length - inputOffset < apr)
+            if (inputBuffer.Length - inputOffset < blockSize)
             {
                 throw new ArgumentException(b.dn.줵줇());
             }
 
-            if (outputBuffer.Length - outputOffset < apr)
+            if (outputBuffer.Length - outputOffset < blockSize)
             {
                 throw new ArgumentException(b.dn.줵줌());
             }
 
-            if (inputCount != apr)
+            if (inputCount != blockSize)
             {
                 throw new ArgumentException(string.Format(System.Globalization.CultureInfo.CurrentCulture,
-                    b.dn.줵줼(), apr));
+                    b.dn.줵줼(), blockSize));
             }
 
             // The ciphertext is kept before the call, since outputBuffer may overlap inputBuffer.
-            byte[] ciphertext = new byte[apq.Length];
-            Buffer.BlockCopy(inputBuffer, inputOffset, ciphertext, 0, apq.Length);
-            app.줆(inputBuffer, inputOffset, inputCount, outputBuffer, outputOffset);
-            for (var i = 0; i < apr; i++)
+            byte[] ciphertext = new byte[register.Length];
+            Buffer.BlockCopy(inputBuffer, inputOffset, ciphertext, 0, register.Length);
+            cipher.DecryptBlock(inputBuffer, inputOffset, inputCount, outputBuffer, outputOffset);
+            for (var i = 0; i < blockSize; i++)
             {
-                outputBuffer[outputOffset + i] ^= apq[i];
+                outputBuffer[outputOffset + i] ^= register[i];
             }
 
             // The input ciphertext, not the output, becomes the next chaining value.
-            Buffer.BlockCopy(ciphertext, 0, apq, 0, apq.Length);
-            return apr;
+            Buffer.BlockCopy(ciphertext, 0, register, 0, register.Length);
+            return blockSize;
         }
     }
 }

@@ -1,46 +1,43 @@
-namespace 쥑
+namespace Cryptography
 {
-    internal interface 쥕
+    internal interface ICipher
     {
         /// <summary>
         /// Enciphers a whole array.
         /// </summary>
-        byte[] 줆(byte[] input);
+        byte[] Encrypt(byte[] input);
     }
-}
 
-namespace 죞
-{
     /// <summary>
     /// Base of a cipher: the block calls that a chaining mode makes, and whole-array calls.
     /// </summary>
-    internal abstract class 죱 : 쥑.쥕
+    internal abstract class Cipher : ICipher
     {
         /// <summary>
         /// The derived cipher keeps and schedules the key itself.
         /// </summary>
-        protected 죱(byte[] key)
+        protected Cipher(byte[] key)
         {
         }
 
         /// <summary>
         /// The cipher's minimum data size.
         /// </summary>
-        public abstract byte 쥑();
+        public abstract byte GetMinimumDataSize();
 
-        public abstract int 쥑(byte[] input, int offset, int count, byte[] output, int outputOffset);
+        public abstract int EncryptBlock(byte[] input, int offset, int count, byte[] output, int outputOffset);
 
-        public abstract int 줆(byte[] input, int offset, int count, byte[] output, int outputOffset);
+        public abstract int DecryptBlock(byte[] input, int offset, int count, byte[] output, int outputOffset);
 
-        public abstract byte[] 쥑(byte[] input, int offset, int count);
+        public abstract byte[] Encrypt(byte[] input, int offset, int count);
 
-        public abstract byte[] 쥑(byte[] input);
+        public abstract byte[] Decrypt(byte[] input);
 
-        public abstract byte[] 줆(byte[] input, int offset, int count);
+        public abstract byte[] Decrypt(byte[] input, int offset, int count);
 
-        byte[] 쥑.쥕.줆(byte[] input)
+        byte[] ICipher.Encrypt(byte[] input)
         {
-            return 쥑(input, 0, input.Length);
+            return Encrypt(input, 0, input.Length);
         }
     }
 }

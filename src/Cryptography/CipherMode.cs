@@ -1,38 +1,38 @@
-namespace 쥑
+namespace Cryptography
 {
     /// <summary>
     /// Base of the chaining modes over a cipher.
     /// </summary>
-    internal abstract class 죟
+    internal abstract class CipherMode
     {
         /// <summary>
         /// The register: a copy of the IV, which the modes change in place.
         /// </summary>
-        protected readonly byte[] apq;
+        protected readonly byte[] register;
 
         /// <summary>
         /// The block size.
         /// </summary>
-        protected int apr;
+        protected int blockSize;
 
-        protected 죞.죱 app;
+        protected Cipher cipher;
 
-        protected 죟(byte[] iv)
+        protected CipherMode(byte[] iv)
         {
-            apq = (byte[])iv.Clone();
+            register = (byte[])iv.Clone();
         }
 
         /// <summary>
         /// Hands the mode its cipher and block size.
         /// </summary>
-        internal void Initialize(죞.죱 cipher, int blockSize)
+        internal void Initialize(Cipher cipher, int blockSize)
         {
-            app = cipher;
-            apr = blockSize;
+            this.cipher = cipher;
+            this.blockSize = blockSize;
         }
 
-        public abstract int 쥑(byte[] inputBuffer, int inputOffset, int inputCount, byte[] outputBuffer, int outputOffset);
+        public abstract int EncryptBlock(byte[] inputBuffer, int inputOffset, int inputCount, byte[] outputBuffer, int outputOffset);
 
-        public abstract int 줆(byte[] inputBuffer, int inputOffset, int inputCount, byte[] outputBuffer, int outputOffset);
+        public abstract int DecryptBlock(byte[] inputBuffer, int inputOffset, int inputCount, byte[] outputBuffer, int outputOffset);
     }
 }

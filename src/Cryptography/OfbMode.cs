@@ -1,17 +1,15 @@
 using System;
-using System.Runtime.CompilerServices;
-using System.Security.Cryptography;
 
-namespace 줍
+namespace Cryptography
 {
-    internal class 줊 : 쥑.죟
+    internal class OfbMode : CipherMode
     {
         /// <summary>
         /// Scratch space for the enciphered register.
         /// </summary>
         private readonly byte[] ivOutput;
 
-        public 줊(byte[] iv) : base(iv)
+        public OfbMode(byte[] iv) : base(iv)
         {
             this.ivOutput = new byte[iv.Length];
         }
@@ -19,71 +17,71 @@ namespace 줍
         /// <summary>
         /// Unlike the shifted feedback mode, the register takes the keystream after each block.
         /// </summary>
-        public override int 쥑(byte[] inputBuffer, int inputOffset, int inputCount, byte[] outputBuffer, int outputOffset)
+        public override int EncryptBlock(byte[] inputBuffer, int inputOffset, int inputCount, byte[] outputBuffer, int outputOffset)
         {
-            if (inputBuffer.Length - inputOffset < apr)
+            if (inputBuffer.Length - inputOffset < blockSize)
             {
                 throw new ArgumentException(b.dn.줵줇());
             }
 
-            if (outputBuffer.Length - outputOffset < apr)
+            if (outputBuffer.Length - outputOffset < blockSize)
             {
                 throw new ArgumentException(b.dn.줵줌());
             }
 
-            if (inputCount != apr)
+            if (inputCount != blockSize)
             {
                 throw new ArgumentException(string.Format(System.Globalization.CultureInfo.CurrentCulture,
-                    b.dn.줵줼(), apr));
+                    b.dn.줵줼(), blockSize));
             }
 
-            // Only the leading apr bytes of the enciphered register are used as keystream.
-            app.쥑(apq, 0, apq.Length, this.ivOutput, 0);
-            for (var i = 0; i < apr; i++)
+            // Only the leading blockSize bytes of the enciphered register are used as keystream.
+            cipher.EncryptBlock(register, 0, register.Length, this.ivOutput, 0);
+            for (var i = 0; i < blockSize; i++)
             {
                 outputBuffer[outputOffset + i] = (byte) (this.ivOutput[i] ^ inputBuffer[inputOffset + i]);
             }
 
-            // Shift left by apr bytes, then append the keystream, so the register length stays
-            // fixed.
-            Buffer.BlockCopy(apq, apr, apq, 0, apq.Length - apr);
-            Buffer.BlockCopy(this.ivOutput, 0, apq, apq.Length - apr, apr);
-            return apr;
+            // Shift left by blockSize bytes, then append the keystream, so the register length
+            // stays fixed.
+            Buffer.BlockCopy(register, blockSize, register, 0, register.Length - blockSize);
+            Buffer.BlockCopy(this.ivOutput, 0, register, register.Length - blockSize, blockSize);
+            return blockSize;
         }
 
         /// <summary>
         /// Decryption repeats encryption exactly, so the register is fed the same keystream, not
         /// the data.
         /// </summary>
-        public override int 줆(byte[] inputBuffer, int inputOffset, int inputCount, byte[] outputBuffer, int outputOffset)
+        public override int DecryptBlock(byte[] inputBuffer, int inputOffset, int inputCount, byte[] outputBuffer, int outputOffset)
         {
-            if (inputBuffer.Length - inputOffset < apr)
+            if (inputBuffer.Length - inputOffset < blockSize)
             {
                 throw new ArgumentException(b.dn.줵줇());
             }
 
-            if (outputBuffer.Length - outputOffset < apr)
+            if (outputBuffer.Length - outputOffset < blockSize)
             {
                 throw new ArgumentException(b.dn.줵줌());
             }
 
-            if (inputCount != apr)
+            if (inputCount != blockSize)
             {
                 throw new ArgumentException(string.Format(System.Globalization.CultureInfo.CurrentCulture,
-                    b.dn.줵줼(), apr));
+                    b.dn.줵줼(), blockSize));
             }
 
-            app.쥑(apq, 0, apq.Length, this.ivOutput, 0);
-            for (var i = 0; i < apr; i++)
+            cipher.EncryptBlock(register, 0, register.Length, this.ivOutput, 0);
+            for (var i = 0; i < blockSize; i++)
             {
                 outputBuffer[outputOffset + i] = (byte) (this.ivOutput[i] ^ inputBuffer[inputOffset + i]);
             }
 
-            Buffer.BlockCopy(apq, apr, apq, 0, apq.Length - apr);
+            Buffer.BlockCopy(register, blockSize, register, 0, register.Length - blockSize);
             // Feeding back the keystream here keeps this method matching the encrypt direction
             // step by step.
-            Buffer.BlockCopy(this.ivOutput, 0, apq, apq.Length - apr, apr);
-            return apr;
+            Buffer.BlockCopy(this.ivOutput, 0, register, register.Length - blockSize, blockSize);
+            return blockSize;
         }
     }
 }

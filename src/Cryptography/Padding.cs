@@ -1,12 +1,12 @@
-namespace 쥑
+namespace Cryptography
 {
     /// <summary>
     /// Base of the paddings: pads data to a multiple of the block size.
     /// </summary>
-    internal abstract class 죻
+    internal abstract class Padding
     {
-        public abstract byte[] 쥑(int blockSize, byte[] input, int offset, int length);
+        public abstract byte[] Pad(int blockSize, byte[] input, int offset, int length);
 
-        public abstract byte[] 쥑(byte[] input, int offset, int length, int paddingLength);
+        public abstract byte[] Pad(byte[] input, int offset, int length, int paddingLength);
     }
 }

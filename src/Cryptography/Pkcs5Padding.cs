@@ -1,22 +1,22 @@
 using System;
 
-namespace 줍
+namespace Cryptography
 {
-    internal class 죺 : 쥑.죻
+    internal class Pkcs5Padding : Padding
     {
-        public override byte[] 쥑(int blockSize, byte[] input, int offset, int length)
+        public override byte[] Pad(int blockSize, byte[] input, int offset, int length)
         {
             // Aligned input still gains a whole block of padding; for blockSize 8 and length 8 it
             // is 8.
             int paddingLength = blockSize - length % blockSize;
-            return (this.쥑(input, offset, length, paddingLength));
+            return this.Pad(input, offset, length, paddingLength);
         }
 
         /// <summary>
         /// Every added byte stores the pad length, so paddingLength above 255 would wrap when
         /// stored.
         /// </summary>
-        public override byte[] 쥑(byte[] input, int offset, int length, int paddingLength)
+        public override byte[] Pad(byte[] input, int offset, int length, int paddingLength)
         {
             var output = new byte[length + paddingLength];
             System.Buffer.BlockCopy(input, offset, output, 0, length);

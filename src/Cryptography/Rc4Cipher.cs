@@ -1,9 +1,8 @@
 namespace Cryptography
 {
-	internal sealed class Rc4Cipher : 죞.죱
+	internal sealed class Rc4Cipher : Cipher
 	{
-		[System.Runtime.CompilerServices.SpecialName]
-		public override byte 쥑()
+		public override byte GetMinimumDataSize()
 		{
 			return 0;
 		}
@@ -14,37 +13,37 @@ namespace Cryptography
 			this.SetKey(this.key);
 			if (dropInitialKeystream)
 			{
-				((쥑.쥕)this).줆(new byte[1536]);
+				((ICipher)this).Encrypt(new byte[1536]);
 			}
 		}
 
-		public override int 쥑(byte[] input, int offset, int count, byte[] output, int outputOffset)
+		public override int EncryptBlock(byte[] input, int offset, int count, byte[] output, int outputOffset)
 		{
 			return this.Process(input, offset, count, output, outputOffset);
 		}
 
-		public override int 줆(byte[] input, int offset, int count, byte[] output, int outputOffset)
+		public override int DecryptBlock(byte[] input, int offset, int count, byte[] output, int outputOffset)
 		{
 			return this.Process(input, offset, count, output, outputOffset);
 		}
 
-		public override byte[] 쥑(byte[] input, int offset, int count)
+		public override byte[] Encrypt(byte[] input, int offset, int count)
 		{
-			byte[] array = new byte[count];
-			this.Process(input, offset, count, array, 0);
-			return array;
+			byte[] output = new byte[count];
+			this.Process(input, offset, count, output, 0);
+			return output;
 		}
 
-		public override byte[] 쥑(byte[] input)
+		public override byte[] Decrypt(byte[] input)
 		{
-			return this.줆(input, 0, input.Length);
+			return this.Decrypt(input, 0, input.Length);
 		}
 
-		public override byte[] 줆(byte[] input, int offset, int count)
+		public override byte[] Decrypt(byte[] input, int offset, int count)
 		{
-			byte[] array = new byte[count];
-			this.Process(input, offset, count, array, 0);
-			return array;
+			byte[] output = new byte[count];
+			this.Process(input, offset, count, output, 0);
+			return output;
 		}
 
 		private int Process(byte[] input, int offset, int count, byte[] output, int outputOffset)
@@ -60,7 +59,7 @@ namespace Cryptography
 			for (int i = 0; i < count; i++)
 			{
 				this.indexI = this.indexI + 1 & 255;
-				this.indexJ = (int)(this.state[this.indexI] + this.indexJ) & 255;
+				this.indexJ = this.state[this.indexI] + this.indexJ & 255;
 				byte temp = this.state[this.indexI];
 				this.state[this.indexI] = this.state[this.indexJ];
 				this.state[this.indexJ] = temp;
@@ -81,15 +80,15 @@ namespace Cryptography
 			{
 				this.state[i] = (byte)i;
 			}
-			int num = 0;
-			int num2 = 0;
+			int keyIndex = 0;
+			int swapIndex = 0;
 			for (int i = 0; i < StateSize; i++)
 			{
-				num2 = ((int)keyBytes[num] & 255) + (int)this.state[i] + num2 & 255;
+				swapIndex = (keyBytes[keyIndex] & 255) + this.state[i] + swapIndex & 255;
 				byte temp = this.state[i];
-				this.state[i] = this.state[num2];
-				this.state[num2] = temp;
-				num = (num + 1) % keyBytes.Length;
+				this.state[i] = this.state[swapIndex];
+				this.state[swapIndex] = temp;
+				keyIndex = (keyIndex + 1) % keyBytes.Length;
 			}
 		}
 
