@@ -11,7 +11,6 @@ using BrineFen.UniversalRobots.Internal;
 using BrineFen.UniversalRobots.Rest;
 using BrineFen.UniversalRobots.XmlRpc;
 using Xunit;
-using 쥑;
 
 namespace BrineFen.UniversalRobots.Tests
 {
@@ -48,16 +47,16 @@ namespace BrineFen.UniversalRobots.Tests
         [InlineData("<string>text</string>", "text")]
         public void XmlRpcValueReadsAndWritesItsType(string xml, object expected)
         {
-            var value = XmlRpcValue.줆(XElement.Parse(xml));
+            var value = XmlRpcValue.FromElement(XElement.Parse(xml));
             Assert.Equal(expected, value.Value);
-            Assert.Equal(expected, XmlRpcValue.줆(value.줍()).Value);
+            Assert.Equal(expected, XmlRpcValue.FromElement(value.ToElement()).Value);
         }
 
         [Fact]
         public void XmlRpcValueSkipsAnUnknownElement()
         {
-            Assert.Null(XmlRpcValue.줆(XElement.Parse("<base64>AA==</base64>")));
-            Assert.Null(XmlRpcValue.줆(null));
+            Assert.Null(XmlRpcValue.FromElement(XElement.Parse("<base64>AA==</base64>")));
+            Assert.Null(XmlRpcValue.FromElement(null));
         }
 
         [Theory]

@@ -2,9 +2,9 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text;
+using BrineFen.UniversalRobots.Internal;
 using Cryptography;
 using Xunit;
-using 줍;
 
 namespace BrineFen.UniversalRobots.Tests
 {

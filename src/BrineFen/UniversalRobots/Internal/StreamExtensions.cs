@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 
-namespace 줍
+namespace BrineFen.UniversalRobots.Internal
 {
 	/// <summary>
 	/// Extension methods to read from a stream

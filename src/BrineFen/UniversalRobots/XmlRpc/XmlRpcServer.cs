@@ -11,9 +11,9 @@ using System.Threading;
 using System.Xml;
 using System.Xml.Linq;
 using System.Collections.Generic;
-using BrineFen.UniversalRobots.XmlRpc;
+using BrineFen.UniversalRobots.Internal;
 
-namespace 쥑
+namespace BrineFen.UniversalRobots.XmlRpc
 {
     class XmlRpcServer
     {
@@ -23,14 +23,12 @@ namespace 쥑
         ExceptionHandler exceptionRaised;
 
         [MethodImpl(MethodImplOptions.Synchronized)]
-        [SpecialName]
         HttpServer GetServer()
         {
             return server;
         }
 
         [MethodImpl(MethodImplOptions.Synchronized)]
-        [SpecialName]
         void SetServer(HttpServer value)
         {
             if (server != null)
@@ -55,16 +53,14 @@ namespace 쥑
         internal void Stop()
         {
             GetServer()?.Stop();
-            SetServer((HttpServer)null);
+            SetServer(null);
         }
 
-        [SpecialName]
         internal bool IsRunning()
         {
             return GetServer() != null && GetServer().IsListening();
         }
 
-        [SpecialName]
         internal void AddRequestReceived(RequestReceivedHandler handler)
         {
             RequestReceivedHandler current = requestReceived;
@@ -78,7 +74,6 @@ namespace 쥑
             while ((object)(current) != (object)(original));
         }
 
-        [SpecialName]
         internal void RemoveRequestReceived(RequestReceivedHandler handler)
         {
             RequestReceivedHandler current = requestReceived;
@@ -105,12 +100,12 @@ namespace 쥑
                 {
                     document = XDocument.Load(reader);
                 }
-                string methodName = document.Element((XName)(b.dn.죞())).Element((XName)(b.dn.줢())).Value;
+                string methodName = document.Element(b.dn.죞()).Element(b.dn.줢()).Value;
                 List<XmlRpcValue> parameters = new List<XmlRpcValue>();
 
-                foreach (XElement element in document.Elements((XName)(b.dn.죞())).Elements((XName)(b.dn.죣())).Elements((XName)(b.dn.줵())).Elements((XName)(b.dn.줹())))
+                foreach (XElement element in document.Elements(b.dn.죞()).Elements(b.dn.죣()).Elements(b.dn.줵()).Elements(b.dn.줹()))
                 {
-                    XmlRpcValue value = XmlRpcValue.줆(element.Elements().FirstOrDefault());
+                    XmlRpcValue value = XmlRpcValue.FromElement(element.Elements().FirstOrDefault());
 
                     if (value != null)
                     {
@@ -120,7 +115,7 @@ namespace 쥑
 
                 XmlRpcEventArg eventArg = new XmlRpcEventArg(methodName, parameters.ToArray(), document, request.GetRemoteEndPoint());
                 requestReceived?.Invoke(eventArg);
-                answer = XElement.Parse(b.dn.죭() + (eventArg.Answer?.줍()?.ToString() ?? b.dn.쥇()) + b.dn.쥎());
+                answer = XElement.Parse(b.dn.죭() + (eventArg.Answer?.ToElement()?.ToString() ?? b.dn.쥇()) + b.dn.쥎());
             }
             catch (Exception exception)
             {
@@ -135,7 +130,6 @@ namespace 쥑
             return response;
         }
 
-        [SpecialName]
         public void AddExceptionRaised(ExceptionHandler handler)
         {
             ExceptionHandler current = exceptionRaised;
@@ -149,7 +143,6 @@ namespace 쥑
             while ((object)(current) != (object)(original));
         }
 
-        [SpecialName]
         public void RemoveExceptionRaised(ExceptionHandler handler)
         {
             ExceptionHandler current = exceptionRaised;
@@ -192,61 +185,51 @@ namespace 쥑
             string body;
             IPEndPoint remoteEndPoint;
 
-            [SpecialName]
             public string GetMethod()
             {
                 return method;
             }
 
-            [SpecialName]
             public void SetMethod(string value)
             {
                 method = value;
             }
 
-            [SpecialName]
             public string GetUrl()
             {
                 return url;
             }
 
-            [SpecialName]
             public void SetUrl(string value)
             {
                 url = value;
             }
 
-            [SpecialName]
             public Dictionary<string, string> GetHeaders()
             {
                 return headers;
             }
 
-            [SpecialName]
             public void SetHeaders(Dictionary<string, string> value)
             {
                 headers = value;
             }
 
-            [SpecialName]
             public string GetBody()
             {
                 return body;
             }
 
-            [SpecialName]
             public void SetBody(string value)
             {
                 body = value;
             }
 
-            [SpecialName]
             public IPEndPoint GetRemoteEndPoint()
             {
                 return remoteEndPoint;
             }
 
-            [SpecialName]
             public void SetRemoteEndPoint(IPEndPoint value)
             {
                 remoteEndPoint = value;
@@ -305,7 +288,6 @@ namespace 쥑
             Dictionary<string, string> headers;
             byte[] body;
 
-            [SpecialName]
             public static HttpResponse GetDefault()
             {
                 HttpResponse response = new HttpResponse(HttpStatus.Ok);
@@ -315,37 +297,31 @@ namespace 쥑
                 return response;
             }
 
-            [SpecialName]
             public HttpStatus GetStatus()
             {
                 return status;
             }
 
-            [SpecialName]
             public void SetStatus(HttpStatus value)
             {
                 status = value;
             }
 
-            [SpecialName]
             public Dictionary<string, string> GetHeaders()
             {
                 return headers;
             }
 
-            [SpecialName]
             public void SetHeaders(Dictionary<string, string> value)
             {
                 headers = value;
             }
 
-            [SpecialName]
             public byte[] GetBody()
             {
                 return body;
             }
 
-            [SpecialName]
             public void SetBody(byte[] value)
             {
                 body = value;
@@ -383,7 +359,6 @@ namespace 쥑
             TcpListener listener;
             public RequestHandler Handler;
 
-            [SpecialName]
             public bool IsListening()
             {
                 return listener != null;
@@ -391,7 +366,6 @@ namespace 쥑
 
             ErrorHandler errorOccurred;
 
-            [SpecialName]
             public void AddErrorOccurred(ErrorHandler handler)
             {
                 ErrorHandler current = errorOccurred;
@@ -405,7 +379,6 @@ namespace 쥑
                 while ((object)(current) != (object)(original));
             }
 
-            [SpecialName]
             public void RemoveErrorOccurred(ErrorHandler handler)
             {
                 ErrorHandler current = errorOccurred;
@@ -469,7 +442,7 @@ namespace 쥑
                 }
 
                 byte[] buffer = new byte[client.Available];
-                global::줍.StreamExtensions.ReadExactly(stream, buffer, 0, buffer.Length);
+                StreamExtensions.ReadExactly(stream, buffer, 0, buffer.Length);
                 var request = HttpRequest.Parse(Encoding.UTF8.GetString(buffer));
                 string length;
                 int missing;
@@ -479,7 +452,7 @@ namespace 쥑
                     && (missing -= Encoding.UTF8.GetByteCount(request.GetBody())) > 0)
                 {
                     Array.Resize(ref buffer, buffer.Length + missing);
-                    global::줍.StreamExtensions.ReadExactly(stream, buffer, buffer.Length - missing, missing);
+                    StreamExtensions.ReadExactly(stream, buffer, buffer.Length - missing, missing);
                     request = HttpRequest.Parse(Encoding.UTF8.GetString(buffer));
                 }
 

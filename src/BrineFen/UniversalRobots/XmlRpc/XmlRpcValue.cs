@@ -18,7 +18,7 @@ namespace BrineFen.UniversalRobots.XmlRpc
         /// <summary>
         /// Reads the typed element inside a value element; any other element, or none, gives null.
         /// </summary>
-        internal static XmlRpcValue 줆(XElement element)
+        internal static XmlRpcValue FromElement(XElement element)
         {
             switch (element?.Name.LocalName)
             {
@@ -39,7 +39,7 @@ namespace BrineFen.UniversalRobots.XmlRpc
         /// <summary>
         /// Writes the value back as its typed element.
         /// </summary>
-        internal XElement 줍()
+        internal XElement ToElement()
         {
             switch (Value)
             {
