@@ -43,53 +43,53 @@ namespace BrineFen.UniversalRobots.Internal
 				// comma-separated type names, then the field values.
 				if (data != null && data.Length >= 2)
 				{
-					int num = (int)(data[0] << 8 | data[1]);
-					if (num > 0 && 2 + num <= data.Length)
+					int headerLength = data[0] << 8 | data[1];
+					if (headerLength > 0 && 2 + headerLength <= data.Length)
 					{
-						string[] array = Encoding.ASCII.GetString(data, 2, num).Split(new char[] { ',' });
+						string[] typeNames = Encoding.ASCII.GetString(data, 2, headerLength).Split(new char[] { ',' });
 						// Exactly three type names are required, one for each field in
 						// InfoFieldNames.
-						if (array.Length == 3)
+						if (typeNames.Length == 3)
 						{
-							int num2 = 2 + num;
-							int[] array2 = new int[3];
+							int offset = 2 + headerLength;
+							int[] fieldSizes = new int[3];
 							for (int i = 0; i < 3; i++)
 							{
-								array2[i] = GetFieldSize(array[i].Trim());
+								fieldSizes[i] = GetFieldSize(typeNames[i].Trim());
 								// An unrecognised type name has no known size, so later offsets
 								// cannot be found and the parse fails.
-								if (array2[i] <= 0)
+								if (fieldSizes[i] <= 0)
 								{
 									return false;
 								}
 							}
-							int[] array3 = new int[3];
+							int[] fieldOffsets = new int[3];
 							// Offsets run on from the end of the header. Example: header length 20
 							// with sizes 8, 4, 4 gives offsets 22, 30 and 34, and needs 38 bytes.
 							for (int j = 0; j < 3; j++)
 							{
-								array3[j] = num2;
-								num2 += array2[j];
+								fieldOffsets[j] = offset;
+								offset += fieldSizes[j];
 							}
-							if (num2 <= data.Length)
+							if (offset <= data.Length)
 							{
-								if (array2[0] == 8 && array[0].Trim() == b.dn.죞쥁())
+								if (fieldSizes[0] == 8 && typeNames[0].Trim() == b.dn.죞쥁())
 								{
-									ulong num3 = ReadUInt64(data, array3[0]);
+									ulong versionValue = ReadUInt64(data, fieldOffsets[0]);
 									// Only the top three 16-bit parts become "a.b.c"; the lowest
 									// 16 bits are dropped.
-									version = string.Concat(new object[] { num3 >> 48 & 65535UL, b.dn.줍줩(), num3 >> 32 & 65535UL, b.dn.줍줩(), num3 >> 16 & 65535UL });
+									version = string.Concat(new object[] { versionValue >> 48 & 65535UL, b.dn.줍줩(), versionValue >> 32 & 65535UL, b.dn.줍줩(), versionValue >> 16 & 65535UL });
 								}
-								if (array[1].Trim() == b.dn.죞줥())
+								if (typeNames[1].Trim() == b.dn.죞줥())
 								{
-									uint x = ReadUInt32(data, array3[1]);
+									uint controlBoxValue = ReadUInt32(data, fieldOffsets[1]);
 									// Only the most significant byte carries the type value.
-									controlBoxType = BrineFen.UniversalRobots.Common.UrEnumHelper.ControlBoxTypeFromValue((int)(x >> 24 & 255U));
+									controlBoxType = BrineFen.UniversalRobots.Common.UrEnumHelper.ControlBoxTypeFromValue((int)(controlBoxValue >> 24 & 255U));
 								}
-								if (array[2].Trim() == b.dn.죞줥())
+								if (typeNames[2].Trim() == b.dn.죞줥())
 								{
-									uint x2 = ReadUInt32(data, array3[2]);
-									toolFlangeType = BrineFen.UniversalRobots.Common.UrEnumHelper.ToolFlangeTypeFromValue((int)(x2 >> 24 & 255U));
+									uint toolFlangeValue = ReadUInt32(data, fieldOffsets[2]);
+									toolFlangeType = BrineFen.UniversalRobots.Common.UrEnumHelper.ToolFlangeTypeFromValue((int)(toolFlangeValue >> 24 & 255U));
 								}
 								// Returns true even when a type name does not match, leaving that
 								// output at its default.
@@ -112,8 +112,7 @@ namespace BrineFen.UniversalRobots.Internal
 		{
 			if (typeName != null)
 			{
-				int length = typeName.Length;
-				switch (length)
+				switch (typeName.Length)
 				{
 					case 4:
 						if (typeName == b.dn.죞줛())
