@@ -10,13 +10,13 @@ namespace BrineFen.UniversalRobots.RemoteControl
         /// The four reads must stay in this order, since each consumes the next unsigned value from
         /// the stream.
         /// </summary>
-        protected internal override void Parse(PackageReader r, DataPackChokingDetectEventArgs args)
+        protected internal override void Parse(PackageReader reader, DataPackChokingDetectEventArgs args)
         {
             // First value read: the detection flag.
-            args.ChokingDetect = r.ReadUInt32();
-            args.SafetyState = r.ReadUInt32();
-            args.ReverseTrigerrState = r.ReadUInt32();
-            args.SafetyCode = r.ReadUInt32();
+            args.ChokingDetect = reader.ReadUInt32();
+            args.SafetyState = reader.ReadUInt32();
+            args.ReverseTrigerrState = reader.ReadUInt32();
+            args.SafetyCode = reader.ReadUInt32();
         }
     }
 }

@@ -11,7 +11,7 @@ namespace BrineFen.UniversalRobots.PrimaryInterface.Internal
     protected internal override void Parse(PackageReader reader, PopupMessageEventArgs args)
     {
       args.RequestId = reader.ReadInt32();
-      args.RequestedType = (RequestedTypes)(int)reader.ReadInt32();
+      args.RequestedType = (RequestedTypes)reader.ReadInt32();
 
       // Only plain popups carry the three flags and a title with a one-byte length, which caps the
       // title at 255.
@@ -22,18 +22,16 @@ namespace BrineFen.UniversalRobots.PrimaryInterface.Internal
         args.Blocking = reader.ReadBool();
         
         var titleLength = reader.ReadUInt8();
-        args.PopupMessageTitle = reader.ReadString((int)titleLength);
+        args.PopupMessageTitle = reader.ReadString(titleLength);
 
-        var messageLength = reader.RemainingLength;
-        args.PopupTextMessage = reader.ReadString(messageLength);
+        args.PopupTextMessage = reader.ReadString(reader.RemainingLength);
       }
       else
       {
         // Input requests always block, and their single text goes into the title.
         args.Blocking = true;
 
-        var messageLength = reader.RemainingLength;
-        args.PopupMessageTitle = reader.ReadString(messageLength);
+        args.PopupMessageTitle = reader.ReadString(reader.RemainingLength);
       }
     }
   }

@@ -12,7 +12,7 @@ namespace BrineFen.UniversalRobots.PrimaryInterface.Internal
   {
     protected internal override void Parse(PackageReader reader, ProgramThreadsEventArgs args)
     {
-      var localList = new List<ProgramThread>();
+      var threads = new List<ProgramThread>();
 
       while (reader.HasRemaining)
       {
@@ -24,10 +24,10 @@ namespace BrineFen.UniversalRobots.PrimaryInterface.Internal
         thread.LineName   = reader.ReadString();
         thread.ThreadName = reader.ReadString();
 
-        localList.Add(thread);
+        threads.Add(thread);
       }
 
-      args.Threads = localList.ToArray();
+      args.Threads = threads.ToArray();
     }
   }
 }

@@ -11,9 +11,8 @@ namespace BrineFen.UniversalRobots.PrimaryInterface.Internal
     protected internal override void Parse(PackageReader reader, RequestValueMessageEventArgs args)
     {
       args.RequestId = reader.ReadInt32();
-      args.RequestedType = (RequestedTypes)(int)reader.ReadInt32();
-      var messageLength = reader.RemainingLength;
-      args.RequestTextMessage = reader.ReadString(messageLength);
+      args.RequestedType = (RequestedTypes)reader.ReadInt32();
+      args.RequestTextMessage = reader.ReadString(reader.RemainingLength);
     }
   }
 }

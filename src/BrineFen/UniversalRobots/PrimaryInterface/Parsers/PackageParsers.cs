@@ -122,9 +122,8 @@ namespace BrineFen.UniversalRobots.PrimaryInterface.Parsers
         {
             // The project name is length-prefixed by a single byte, so it can hold at most 255
             // bytes.
-            byte projectNameLength;
-            projectNameLength = reader.ReadUInt8();
-            args.ProjectName = reader.ReadString((int)projectNameLength);
+            byte projectNameLength = reader.ReadUInt8();
+            args.ProjectName = reader.ReadString(projectNameLength);
             args.MajorVersion = reader.ReadUInt8();
             args.MinorVersion = reader.ReadUInt8();
             args.BugfixVersion = reader.ReadInt32();
