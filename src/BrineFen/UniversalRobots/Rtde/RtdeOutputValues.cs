@@ -9,7 +9,7 @@ namespace BrineFen.UniversalRobots.Rtde
     {
         readonly Dictionary<RtdeOutputSetupItem, object> Values = new Dictionary<RtdeOutputSetupItem, object>();
 
-        internal void SetValue2(RtdeOutputSetupItem item, object value)
+        internal void SetValue(RtdeOutputSetupItem item, object value)
         {
             Values[item] = value;
         }
@@ -20,15 +20,5 @@ namespace BrineFen.UniversalRobots.Rtde
             Values.TryGetValue(item, out value);
             return value;
         }
-    }
-
-    public class RtdeValue<T>
-    {
-        public RtdeValue(T value)
-        {
-            Value = value;
-        }
-
-        public T Value { get; }
     }
 }

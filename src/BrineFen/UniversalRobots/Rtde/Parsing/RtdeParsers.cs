@@ -1,13 +1,15 @@
 using System;
 using System.IO;
 using System.Collections.Generic;
+using BrineFen.UniversalRobots.Common;
 using BrineFen.UniversalRobots.Internal;
+using BrineFen.UniversalRobots.Rtde.Internal;
 
 namespace BrineFen.UniversalRobots.Rtde.Parsing
 {
-    class RtdeBasicRequestParser : PackageParser<BrineFen.UniversalRobots.Rtde.RtdeBasicRequestEventArgs>
+    class RtdeBasicRequestParser : PackageParser<RtdeBasicRequestEventArgs>
     {
-        protected internal override void Parse(PackageReader reader, BrineFen.UniversalRobots.Rtde.RtdeBasicRequestEventArgs args)
+        protected internal override void Parse(PackageReader reader, RtdeBasicRequestEventArgs args)
         {
             // Any nonzero byte counts as accepted.
             args.Accepted = reader.ReadUInt8() != 0;
@@ -22,33 +24,33 @@ namespace BrineFen.UniversalRobots.Rtde.Parsing
     {
         internal byte[] Buffer;
         internal Stream Stream;
-        internal BrineFen.UniversalRobots.Rtde.RtdeOutputSetupItem[] OutputSetupItems;
-        internal BrineFen.UniversalRobots.Rtde.RtdeInputSetupItem[] InputSetupItems;
+        internal RtdeOutputSetupItem[] OutputSetupItems;
+        internal RtdeInputSetupItem[] InputSetupItems;
     }
 
-    class RtdeSetupInputsParser : PackageParser<BrineFen.UniversalRobots.Rtde.RtdeControlPackageSetupInputsEventArgs>
+    class RtdeSetupInputsParser : PackageParser<RtdeControlPackageSetupInputsEventArgs>
     {
-        internal BrineFen.UniversalRobots.Rtde.RtdeInputSetupItem[] InputSetupItems;
-        protected internal override void Parse(PackageReader reader, BrineFen.UniversalRobots.Rtde.RtdeControlPackageSetupInputsEventArgs args)
+        internal RtdeInputSetupItem[] InputSetupItems;
+        protected internal override void Parse(PackageReader reader, RtdeControlPackageSetupInputsEventArgs args)
         {
             args.InputRecipeId = reader.ReadUInt8();
-            args.VariableTypes = RtdeSetupOutputsParser.ReadVariableTypes<BrineFen.UniversalRobots.Rtde.RtdeInputSetupItem, BrineFen.UniversalRobots.Rtde.RtdeInputData>(reader, InputSetupItems);
+            args.VariableTypes = RtdeSetupOutputsParser.ReadVariableTypes<RtdeInputSetupItem, RtdeInputData>(reader, InputSetupItems);
         }
     }
 
-    class RtdeSetupOutputsParser : PackageParser<BrineFen.UniversalRobots.Rtde.RtdeControlPackageSetupOutputsEventArgs>
+    class RtdeSetupOutputsParser : PackageParser<RtdeControlPackageSetupOutputsEventArgs>
     {
-        internal BrineFen.UniversalRobots.Rtde.RtdeVersions Version;
-        internal BrineFen.UniversalRobots.Rtde.RtdeOutputSetupItem[] OutputSetupItems;
-        protected internal override void Parse(PackageReader reader, BrineFen.UniversalRobots.Rtde.RtdeControlPackageSetupOutputsEventArgs args)
+        internal RtdeVersions Version;
+        internal RtdeOutputSetupItem[] OutputSetupItems;
+        protected internal override void Parse(PackageReader reader, RtdeControlPackageSetupOutputsEventArgs args)
         {
             // Only V2 replies carry an output recipe id before the type list; otherwise the whole
             // payload is the type list.
-            if (Version == BrineFen.UniversalRobots.Rtde.RtdeVersions.V2)
+            if (Version == RtdeVersions.V2)
             {
                 args.OutputRecipeId = reader.ReadUInt8();
             }
-            args.VariableTypes = ReadVariableTypes<BrineFen.UniversalRobots.Rtde.RtdeOutputSetupItem, BrineFen.UniversalRobots.Rtde.RtdeOutputData>(reader, OutputSetupItems);
+            args.VariableTypes = ReadVariableTypes<RtdeOutputSetupItem, RtdeOutputData>(reader, OutputSetupItems);
         }
 
         /// <summary>
@@ -56,7 +58,7 @@ namespace BrineFen.UniversalRobots.Rtde.Parsing
         /// the requested setup items.
         /// </summary>
         internal static string[] ReadVariableTypes<TItem, TData>(PackageReader reader, TItem[] items) where TItem : 
-            BrineFen.UniversalRobots.Rtde.Internal.RtdeSetupItem<TData>
+            RtdeSetupItem<TData>
             where TData : Enum
         {
             // With no bytes left the result is an empty array, so a non-empty items list then
@@ -99,52 +101,51 @@ namespace BrineFen.UniversalRobots.Rtde.Parsing
         }
     }
 
-    class RtdeDataPackageParser : PackageParser<BrineFen.UniversalRobots.Rtde.RtdeDataPackageEventArgs>
+    class RtdeDataPackageParser : PackageParser<RtdeDataPackageEventArgs>
     {
-        internal BrineFen.UniversalRobots.Rtde.RtdeOutputSetupItem[] OutputSetupItems;
-        internal BrineFen.UniversalRobots.Rtde.RtdeOutputValues OutputValues;
-        internal BrineFen.UniversalRobots.Rtde.RtdeVersions Version;
+        internal RtdeOutputSetupItem[] OutputSetupItems;
+        internal RtdeOutputValues OutputValues;
+        internal RtdeVersions Version;
         double _lastTimestamp;
-        protected internal override void Parse(PackageReader reader, BrineFen.UniversalRobots.Rtde.RtdeDataPackageEventArgs args)
+        protected internal override void Parse(PackageReader reader, RtdeDataPackageEventArgs args)
         {
             // Stays 0 unless a Timestamp item is present in the output setup.
             double frequency = 0.0;
             args.OutputDataValues = OutputValues;
             // The recipe id byte is present only in V2 packages; other versions report 0 and the
             // first byte is taken as the first value.
-            args.OutputRecipeId = Version == BrineFen.UniversalRobots.Rtde.RtdeVersions.V2 ? reader.ReadUInt8() : (byte)0;
+            args.OutputRecipeId = Version == RtdeVersions.V2 ? reader.ReadUInt8() : (byte)0;
             // Values are read in setup item order, which must match the order the robot sends them
             // in, since the reader has no field markers.
-            foreach (BrineFen.UniversalRobots.Rtde.RtdeOutputSetupItem item in OutputSetupItems)
+            foreach (RtdeOutputSetupItem item in OutputSetupItems)
             {
                 object value;
                 switch (item.Type)
                 {
-                    case BrineFen.UniversalRobots.Rtde.RtdeTypes.Bool:
+                    case RtdeTypes.Bool:
                     // Array types read a single element here, so one byte, int or double is
                     // consumed per item.
-                    case BrineFen.UniversalRobots.Rtde.RtdeTypes.BoolArray:
+                    case RtdeTypes.BoolArray:
                         value = reader.ReadUInt8() != 0;
                         break;
-                    case BrineFen.UniversalRobots.Rtde.RtdeTypes.Uint8:
+                    case RtdeTypes.Uint8:
                         value = reader.ReadUInt8();
                         break;
-                    case BrineFen.UniversalRobots.Rtde.RtdeTypes.Uint32:
+                    case RtdeTypes.Uint32:
                         value = reader.ReadUInt32();
                         break;
-                    case BrineFen.UniversalRobots.Rtde.RtdeTypes.Int32:
-                    case BrineFen.UniversalRobots.Rtde.RtdeTypes.Int32Array:
+                    case RtdeTypes.Int32:
+                    case RtdeTypes.Int32Array:
                         value = reader.ReadInt32();
                         break;
-                    case BrineFen.UniversalRobots.Rtde.RtdeTypes.Uint64:
+                    case RtdeTypes.Uint64:
                         value = reader.ReadUInt64();
                         break;
-                    case BrineFen.UniversalRobots.Rtde.RtdeTypes.Double:
-                    case BrineFen.UniversalRobots.Rtde.RtdeTypes.DoubleArray:
+                    case RtdeTypes.Double:
+                    case RtdeTypes.DoubleArray:
                         double number = reader.ReadDouble();
                         value = number;
-                        new BrineFen.UniversalRobots.Rtde.RtdeValue<double>(number);
-                        if (item.Data == BrineFen.UniversalRobots.Rtde.RtdeOutputData.Timestamp)
+                        if (item.Data == RtdeOutputData.Timestamp)
                         {
                             // The delta is taken against the timestamp of the previous package; on
                             // the first package it is measured from 0, so that frequency is not a
@@ -157,8 +158,8 @@ namespace BrineFen.UniversalRobots.Rtde.Parsing
                             frequency = delta < 1e-06 ? 0.0 : 1.0 / delta;
                         }
                         break;
-                    case BrineFen.UniversalRobots.Rtde.RtdeTypes.Vector3D:
-                        BrineFen.UniversalRobots.Common.Vector3D vector = new BrineFen.UniversalRobots.Common.Vector3D();
+                    case RtdeTypes.Vector3D:
+                        Vector3D vector = new Vector3D();
                         // A Vector3D takes three doubles, 24 bytes; the six-value types below take
                         // 48 bytes for doubles or 24 for ints.
                         for (int i = 0; i < 3; i++)
@@ -167,32 +168,32 @@ namespace BrineFen.UniversalRobots.Rtde.Parsing
                         }
                         value = vector;
                         break;
-                    case BrineFen.UniversalRobots.Rtde.RtdeTypes.Pose:
-                        BrineFen.UniversalRobots.Common.Pose pose = new BrineFen.UniversalRobots.Common.Pose();
+                    case RtdeTypes.Pose:
+                        Pose pose = new Pose();
                         for (int i = 0; i < 6; i++)
                         {
                             pose.Values[i] = reader.ReadDouble();
                         }
                         value = pose;
                         break;
-                    case BrineFen.UniversalRobots.Rtde.RtdeTypes.CartesianCoordinates:
-                        BrineFen.UniversalRobots.Common.CartesianCoordinates coordinates = new BrineFen.UniversalRobots.Common.CartesianCoordinates();
+                    case RtdeTypes.CartesianCoordinates:
+                        CartesianCoordinates coordinates = new CartesianCoordinates();
                         for (int i = 0; i < 6; i++)
                         {
                             coordinates.Values[i] = reader.ReadDouble();
                         }
                         value = coordinates;
                         break;
-                    case BrineFen.UniversalRobots.Rtde.RtdeTypes.JointsDoubleValues:
-                        BrineFen.UniversalRobots.Common.JointsDoubleValues jointsDouble = new BrineFen.UniversalRobots.Common.JointsDoubleValues();
+                    case RtdeTypes.JointsDoubleValues:
+                        JointsDoubleValues jointsDouble = new JointsDoubleValues();
                         for (int i = 0; i < 6; i++)
                         {
                             jointsDouble.Values[i] = reader.ReadDouble();
                         }
                         value = jointsDouble;
                         break;
-                    case BrineFen.UniversalRobots.Rtde.RtdeTypes.JointsIntValues:
-                        BrineFen.UniversalRobots.Common.JointsIntValues jointsInt = new BrineFen.UniversalRobots.Common.JointsIntValues();
+                    case RtdeTypes.JointsIntValues:
+                        JointsIntValues jointsInt = new JointsIntValues();
                         for (int i = 0; i < 6; i++)
                         {
                             jointsInt.Values[i] = reader.ReadInt32();
@@ -206,7 +207,7 @@ namespace BrineFen.UniversalRobots.Rtde.Parsing
                 }
                 // The same OutputValues instance is given to every package's args, so earlier args
                 // see values from later packages.
-                OutputValues.SetValue2(item, value);
+                OutputValues.SetValue(item, value);
             }
             args.MeasuredFrequency = frequency;
         }
