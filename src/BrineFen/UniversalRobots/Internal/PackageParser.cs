@@ -7,14 +7,14 @@ namespace BrineFen.UniversalRobots.Internal
     {
         internal T Parse(BinaryReader reader, int dataLength, DateTime receiveDate)
         {
-            var t = Activator.CreateInstance<T>();
-            t.ReceiveDate = receiveDate;
-            var vr = new PackageReader(reader, dataLength);
-            Parse(vr, t);
+            var package = Activator.CreateInstance<T>();
+            package.ReceiveDate = receiveDate;
+            var packageReader = new PackageReader(reader, dataLength);
+            Parse(packageReader, package);
             // Skips any bytes the subclass left unread, so the stream stays aligned at the start
             // of the next package.
-            vr.Remaining();
-            return t;
+            packageReader.Remaining();
+            return package;
         }
         protected internal abstract void Parse(PackageReader reader, T package);
     }

@@ -1,5 +1,6 @@
 using System;
 using System.Text;
+using BrineFen.UniversalRobots.Common;
 
 namespace BrineFen.UniversalRobots.Internal
 {
@@ -32,11 +33,11 @@ namespace BrineFen.UniversalRobots.Internal
 			return result;
 		}
 
-		internal static bool TryParse(byte[] data, out string version, out BrineFen.UniversalRobots.Common.ControlBoxType controlBoxType, out BrineFen.UniversalRobots.Common.ToolFlangeType toolFlangeType)
+		internal static bool TryParse(byte[] data, out string version, out ControlBoxType controlBoxType, out ToolFlangeType toolFlangeType)
 		{
 			version = null;
-			controlBoxType = BrineFen.UniversalRobots.Common.ControlBoxType.Unknown;
-			toolFlangeType = BrineFen.UniversalRobots.Common.ToolFlangeType.Unknown;
+			controlBoxType = ControlBoxType.Unknown;
+			toolFlangeType = ToolFlangeType.Unknown;
 			try
 			{
 				// Layout: a 2-byte big-endian header length, then that many ASCII bytes of
@@ -84,12 +85,12 @@ namespace BrineFen.UniversalRobots.Internal
 								{
 									uint controlBoxValue = ReadUInt32(data, fieldOffsets[1]);
 									// Only the most significant byte carries the type value.
-									controlBoxType = BrineFen.UniversalRobots.Common.UrEnumHelper.ControlBoxTypeFromValue((int)(controlBoxValue >> 24 & 255U));
+									controlBoxType = UrEnumHelper.ControlBoxTypeFromValue((int)(controlBoxValue >> 24 & 255U));
 								}
 								if (typeNames[2].Trim() == b.dn.죞줥())
 								{
 									uint toolFlangeValue = ReadUInt32(data, fieldOffsets[2]);
-									toolFlangeType = BrineFen.UniversalRobots.Common.UrEnumHelper.ToolFlangeTypeFromValue((int)(toolFlangeValue >> 24 & 255U));
+									toolFlangeType = UrEnumHelper.ToolFlangeTypeFromValue((int)(toolFlangeValue >> 24 & 255U));
 								}
 								// Returns true even when a type name does not match, leaving that
 								// output at its default.
