@@ -30,8 +30,8 @@ namespace Cryptography
                     b.dn.줵줼(), blockSize));
             }
 
-            // The plaintext is folded into the register in place, so the register no longer holds the
-            // previous ciphertext.
+            // The plaintext is folded into the register in place, so the register no longer holds
+            // the previous ciphertext.
             for (var i = 0; i < blockSize; i++)
             {
                 register[i] ^= inputBuffer[inputOffset + i];

@@ -15,8 +15,8 @@ namespace Cryptography
         }
 
         /// <summary>
-        /// The register acts as a shift register: only the leading blockSize bytes of its enciphered
-        /// form mask the data, and the produced ciphertext is shifted in.
+        /// The register acts as a shift register: only the leading blockSize bytes of its
+        /// enciphered form mask the data, and the produced ciphertext is shifted in.
         /// </summary>
         public override int EncryptBlock(byte[] inputBuffer, int inputOffset, int inputCount, byte[] outputBuffer, int outputOffset)
         {
@@ -42,8 +42,8 @@ namespace Cryptography
                 outputBuffer[outputOffset + i] = (byte) (this.ivOutput[i] ^ inputBuffer[inputOffset + i]);
             }
 
-            // Shifts the register left by blockSize bytes; when the register is exactly one block long
-            // this copies nothing.
+            // Shifts the register left by blockSize bytes; when the register is exactly one block
+            // long this copies nothing.
             Buffer.BlockCopy(register, blockSize, register, 0, register.Length - blockSize);
             // The new ciphertext fills the tail, so a register of 16 bytes with blockSize 8 keeps 8
             // old bytes and 8 new ones.
@@ -52,7 +52,8 @@ namespace Cryptography
         }
 
         /// <summary>
-        /// The keystream is taken before the register is shifted, because the shift changes the register.
+        /// The keystream is taken before the register is shifted, because the shift changes the
+        /// register.
         /// </summary>
         public override int DecryptBlock(byte[] inputBuffer, int inputOffset, int inputCount, byte[] outputBuffer, int outputOffset)
         {
